@@ -1,0 +1,331 @@
+#region Import directives
+
+using System;
+
+using Obmevel.PDF.Utils;
+
+#endregion
+
+// Obmevel.PDF.TemplateCollection - Obmevel PDF library
+
+namespace Obmevel.PDF
+{
+	/// <summary>
+	/// Represents a collection of &lt;CODE>Obmevel.PDF.Template&lt;/CODE> objects.
+	/// </summary>
+	public class TemplateCollection
+	{
+		#region Private fields
+
+		/// <summary>
+		/// An array of &lt;CODE>Obmevel.PDF.Template&lt;/CODE> objects.
+		/// </summary>
+		private Template[]			_buffer;
+		/// <summary>
+		/// A value which specifies number of objects in collection.
+		/// </summary>
+		private int					_size;
+		/// <summary>
+		/// A value which specifies the maximum number of objects that the collection can contain.
+		/// </summary>
+		private int					_capacity;
+		/// <summary>
+		/// A value which specifies how many objects to add when the collection grows.
+		/// </summary>
+		private int					_growCapacity;
+
+		#endregion
+
+		#region Public constructors
+
+		public TemplateCollection() : this(10) {}
+		public TemplateCollection(int capacity)
+		{
+			this._capacity = capacity;
+			this._growCapacity = 0;
+
+			this._buffer = new Template[capacity];
+			this._size = 0;
+		}
+
+		#endregion
+
+		#region Public properties
+
+		/// <summary>
+		/// Gets an array of &lt;CODE>Obmevel.PDF.Template&lt;/CODE> objects.
+		/// </summary>
+		public Template[] Buffer
+		{
+			get
+			{
+				return this._buffer;
+			}
+		}
+		/// <summary>
+		/// Gets the number of objects contained in the collection.
+		/// </summary>
+		public int Size
+		{
+			get
+			{
+				return this._size;
+			}
+		}
+		/// <summary>
+		/// Gets or sets a value which specifies how many objects to add when the collection grows.
+		/// If set to zero double grow is used.
+		/// </summary>
+		public int GrowCapacity
+		{
+			get
+			{
+				return this._growCapacity;
+			}
+
+			set
+			{
+				this._growCapacity = value;
+			}
+		}
+		/// <summary>
+		/// Indexer method.
+		/// </summary>
+		public Template this[int index]
+		{
+			get
+			{
+				return this._buffer[index];
+			}
+
+			set
+			{
+				this._buffer[index] = value;
+			}
+		}
+
+		#endregion
+
+		#region Private methods
+
+		/// <summary>
+		/// Grows the capacity of collection.
+		/// </summary>
+		private void Grow()
+		{
+			if (this._growCapacity == 0) this._capacity = this._capacity + this._capacity; 
+			else this._capacity = this._capacity + this._growCapacity; 
+
+			Template [] buffer = new Template[this._capacity];
+
+			for (int i = 0; i < this._size; i++)
+				buffer[i] = this._buffer[i];
+
+			this._buffer = buffer;
+		}
+		/// <summary>
+		/// Moves objects from specified index at the end of the collection by specified shift.
+		/// </summary>
+		/// <param name="index">The index where shift will be made.</param>
+		/// <param name="shift">The shift size.</param>
+		private void ShiftRight(int index, int shift)
+		{
+			int shifter = 0;
+			
+			while (this._size - shifter > index)
+			{
+				shifter++;
+
+				this._buffer[this._size + shift - shifter] = this._buffer[this._size - shifter];
+				this._buffer[this._size - shifter] = null;
+			}
+
+			this._size = this._size + shift;
+		}
+		/// <summary>
+		/// Moves objects from specified index at the beginning of the collection by specified shift.
+		/// </summary>
+		/// <param name="index">The index where shift will be made.</param>
+		/// <param name="shift">The shift size.</param>
+		private void ShiftLeft(int index, int shift)
+		{
+			int si = index - shift; // source index
+			int di = index; // destination index
+			int rx = si;
+			int rs = 0; // real size of collection after shift
+
+			for (int i = rx; i < this._size; i++)
+			{
+				if (si >= 0 && si < this._size && di >= 0 && di < this._size)
+				{
+					this._buffer[si] = this._buffer[di];
+					rs++;
+				}
+
+				si++;
+				di++;
+			}
+
+			this._size = index - shift + rs;
+
+			if (this._size < 0) this._size = 0;
+		}
+
+		#endregion
+
+		#region Public methods
+
+		/// <summary>
+		/// Adds an object to the collection.
+		/// </summary>
+		/// <param name="value">A &lt;CODE>Obmevel.PDF.Template&lt;/CODE> object.</param>
+		/// <returns>An &lt;CODE>int&lt;/CODE> value.</returns>
+		public int Add(Template value)
+		{
+			if (this._size >= this._capacity) this.Grow();
+
+			this._buffer[this._size] = value;
+			this._size++;
+
+			return this._size - 1;
+		}
+		/// <summary>
+		/// Adds an array of &lt;CODE>Obmevel.PDF.Template&lt;/CODE> to the collection.
+		/// </summary>
+		/// <param name="buffer">An array of &lt;CODE>Obmevel.PDF.Template&lt;/CODE> objects.</param>
+		public void Add(Template[] buffer)
+		{
+			this.Add(buffer, 0, buffer.Length);
+		}
+		/// <summary>
+		/// Adds an array of &lt;CODE>Obmevel.PDF.Template&lt;/CODE> to the collection.
+		/// </summary>
+		/// <param name="buffer">An array of &lt;CODE>Obmevel.PDF.Template&lt;/CODE> objects.</param>
+		/// <param name="size">Number of &lt;CODE>Obmevel.PDF.Template&lt;/CODE> objects to add.</param>
+		public void Add(Template[] buffer, int size)
+		{
+			this.Add(buffer, 0, size);
+		}
+		/// <summary>
+		/// Adds an array of &lt;CODE>Obmevel.PDF.Template&lt;/CODE> to the collection.
+		/// </summary>
+		/// <param name="buffer">An array of &lt;CODE>Obmevel.PDF.Template&lt;/CODE> objects.</param>
+		/// <param name="offset">Offset of &lt;CODE>Obmevel.PDF.Template&lt;/CODE> objects to start adding.</param>
+		/// <param name="size">Number of &lt;CODE>Obmevel.PDF.Template&lt;/CODE> objects to add.</param>
+		public void Add(Template[] buffer, int offset, int size)
+		{
+			int v_offset = offset;
+
+			int v_size = buffer.Length;
+			if (v_size > (offset + size)) v_size = offset + size;
+
+			while (this._size + v_size - v_offset > this._capacity) this.Grow();
+
+			for (; v_offset < v_size; v_offset++)
+			{
+				this._buffer[this._size] = buffer[v_offset];
+				this._size++;
+			}
+		}
+		/// <summary>
+		/// Inserts an object to the collection at the specified position.
+		/// </summary>
+		/// <param name="value">A &lt;CODE>Obmevel.PDF.Template&lt;/CODE> object.</param>
+		/// <param name="index">An &lt;CODE>int&lt;/CODE> value which specifies position.</param>
+		public void Insert(Template value, int index)
+		{
+			if (index >= this._size)
+			{
+				this.Add(value);
+				return;
+			}
+
+			if (this._size >= this._capacity) this.Grow();
+			this.ShiftRight(index, 1);
+
+			this._buffer[index] = value;
+		}
+		/// <summary>
+		/// Inserts an array of &lt;CODE>Obmevel.PDF.Template&lt;/CODE> to the collection
+		/// at the specified position.
+		/// </summary>
+		/// <param name="buffer">An array of &lt;CODE>Obmevel.PDF.Template&lt;/CODE> objects.</param>
+		/// <param name="index">An &lt;CODE>int&lt;/CODE> value which specifies position.</param>
+		public void Insert(Template[] buffer, int index)
+		{
+			this.Insert(buffer, 0, buffer.Length, index);
+		}
+		/// <summary>
+		/// Inserts an array of &lt;CODE>Obmevel.PDF.Template&lt;/CODE> to the collection
+		/// at the specified position.
+		/// </summary>
+		/// <param name="buffer">An array of &lt;CODE>Obmevel.PDF.Template&lt;/CODE> objects.</param>
+		/// <param name="size">Number of &lt;CODE>Obmevel.PDF.Template&lt;/CODE> objects to add.</param>
+		/// <param name="index">An &lt;CODE>int&lt;/CODE> value which specifies position.</param>
+		public void Insert(Template[] buffer, int size, int index)
+		{
+			this.Insert(buffer, 0, size, index);
+		}
+		/// <summary>
+		/// Inserts an array of &lt;CODE>Obmevel.PDF.Template&lt;/CODE> to the collection
+		/// at the specified position.
+		/// </summary>
+		/// <param name="buffer">An array of &lt;CODE>Obmevel.PDF.Template&lt;/CODE> objects.</param>
+		/// <param name="offset">Offset of &lt;CODE>Obmevel.PDF.Template&lt;/CODE> objects to start adding.</param>
+		/// <param name="size">Number of &lt;CODE>Obmevel.PDF.Template&lt;/CODE> objects to add.</param>
+		/// <param name="index">An &lt;CODE>int&lt;/CODE> value which specifies position.</param>
+		public void Insert(Template[] buffer, int offset, int size, int index)
+		{
+			if (index >= this._size)
+			{
+				this.Add(buffer, offset, size);
+				return;
+			}
+
+			int v_offset = offset;
+
+			int v_size = buffer.Length;
+			if (v_size > (offset + size)) v_size = offset + size;
+
+			while (this._size + v_size - v_offset > this._capacity) this.Grow();
+			this.ShiftRight(index, v_size - v_offset);
+
+			for (; v_offset < v_size; v_offset++)
+			{
+				this._buffer[index] = buffer[v_offset];
+				index++;
+			}
+		}
+		/// <summary>
+		/// Removes single object from collection.
+		/// </summary>
+		/// <param name="index">Position of object.</param>
+		public void Remove(int index)
+		{
+			ShiftLeft(index + 1, 1);
+		}
+		/// <summary>
+		/// Removes specified number of objects.
+		/// </summary>
+		/// <param name="index">Position of first object.</param>
+		/// <param name="count">Number of objects to be removed.</param>
+		public void Remove(int index, int count)
+		{
+			ShiftLeft(index + count, count);
+		}
+		/// <summary>
+		/// Clears the collection, i.e. removes all objects from collection.
+		/// </summary>
+		public void Clear()
+		{
+			for (int i = 0; i < this._size; i++)
+			{
+				this._buffer[i] = null;
+			}
+
+			this._size = 0;
+		}
+
+		#endregion
+	}
+}
