@@ -27,7 +27,7 @@ namespace Obmevel.PDF
         protected Stream _stream;
 
 
-        protected System.Drawing.Graphics _graphics;
+        protected Obmevel.PDF.Graphics _graphics;
 
         public Arena()
         {
@@ -63,7 +63,7 @@ namespace Obmevel.PDF
 
         public Stream Stream { get { return _stream; } }
 
-        public System.Drawing.Graphics Graphics { get { return _graphics; } }
+        public Obmevel.PDF.Graphics Graphics { get { return _graphics; } }
 
         // SaveState
         public void SaveState(Obmevel.PDF.Utils.GraphicsState state)

@@ -4,6 +4,7 @@ using Obmevel.PDF.Utils;
 using Obmevel.PDF.Atoms;
 namespace Obmevel.PDF
 {
+	using Array = System.Array;
 	/// <summary>The encryption dictionary used for controling security of PDF document.</summary>
 	/// <remarks>It is used when creating PDF document only.</remarks>
 	public class Encrypt : Object

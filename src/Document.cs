@@ -1,0 +1,259 @@
+using System;
+using Obmevel.PDF.Utils;
+
+namespace Obmevel.PDF
+{
+	/// <summary>A PDF document: the objects it holds and how it is saved.</summary>
+	public class Document
+	{
+		private ObjectCollection _objects;
+		private Catalog _catalog;
+		private Pages _pages;
+		private Info _info;
+		private Outline _outlines;
+		private DocumentOption _options;
+		private Encrypt _encrypt;
+		private Obmevel.Utils.IO.FileBuffer _tempBuffer;
+		private FlateEncoder _flateEncoder;
+		private ASCII85Encoder _ascii85Encoder;
+
+		public Document()
+		{
+			_objects = new ObjectCollection();
+			_options = DocumentOption.None;
+			_encrypt = null;
+			_tempBuffer = null;
+			_flateEncoder = new FlateEncoder();
+			_ascii85Encoder = new ASCII85Encoder();
+
+			_catalog = new Catalog();
+			Add(_catalog);
+			_pages = new Pages();
+			Add(_pages);
+			_catalog.Pages = _pages;
+			_info = new Info();
+			Add(_info);
+			_outlines = new Outline();
+			Add(_outlines);
+			_catalog.Outlines = _outlines;
+		}
+
+		public Catalog Catalog
+		{
+			get { return _catalog; }
+		}
+
+		public Pages Pages
+		{
+			get { return _pages; }
+		}
+
+		public Info Info
+		{
+			get { return _info; }
+		}
+
+		/// <summary>The root of the bookmarks.</summary>
+		public Outline Outlines
+		{
+			get { return _outlines; }
+		}
+
+		public DocumentOption Options
+		{
+			get { return _options; }
+			set
+			{
+				_options = value;
+				if ((_options & DocumentOption.TempFile) == DocumentOption.TempFile && _tempBuffer == null)
+				{
+					_tempBuffer = new Obmevel.Utils.IO.FileBuffer();
+				}
+			}
+		}
+
+		/// <summary>Security settings; null saves the document unencrypted.</summary>
+		public Encrypt Encrypt
+		{
+			get { return _encrypt; }
+			set { _encrypt = value; }
+		}
+
+		/// <summary>Where image data waits until the save; null keeps it in memory.</summary>
+		public Obmevel.Utils.IO.FileBuffer TempBuffer
+		{
+			get { return _tempBuffer; }
+		}
+
+		public FlateEncoder FlateEncoder
+		{
+			get { return _flateEncoder; }
+		}
+
+		public ASCII85Encoder ASCII85Encoder
+		{
+			get { return _ascii85Encoder; }
+		}
+
+		/// <summary>Numbers an object and makes it part of the document.</summary>
+		public void Add(Object o)
+		{
+			_objects.Add(o);
+			o.Number = _objects.Size;
+			o.Document = this;
+			o.AddNotify();
+		}
+
+		public Obmevel.PDF.Font Font(System.Drawing.Font font, bool embed)
+		{
+			throw new NotImplementedException("issue 4");
+		}
+
+		public Obmevel.PDF.Font Font(LocalFont font, bool embed)
+		{
+			throw new NotImplementedException("issue 4");
+		}
+
+		public Obmevel.PDF.Image Image(System.Drawing.Image image, ImageCompressor compressor, bool cached)
+		{
+			throw new NotImplementedException("issue 5");
+		}
+
+		public Obmevel.PDF.ExtGState ExtGState(GraphicsState state)
+		{
+			throw new NotImplementedException("issue 3");
+		}
+
+		public Obmevel.PDF.Pattern Pattern(System.Drawing.Brush brush)
+		{
+			throw new NotImplementedException("issue 3");
+		}
+
+		public void Save(string path)
+		{
+			using (System.IO.FileStream file = new System.IO.FileStream(path, System.IO.FileMode.Create))
+			{
+				Save(file);
+			}
+		}
+
+		public void Save(System.IO.Stream target)
+		{
+			if (_catalog.ViewerPreferences != null && _catalog.ViewerPreferences.Document == null)
+			{
+				Add(_catalog.ViewerPreferences);
+			}
+			if (_catalog.Metadata != null && _catalog.Metadata.Document == null)
+			{
+				Add(_catalog.Metadata);
+			}
+			Encryptor encryptor = null;
+			if (_encrypt != null)
+			{
+				encryptor = new Encryptor();
+				_encrypt.CreateKeys(encryptor);
+				if (_encrypt.Document == null)
+				{
+					Add(_encrypt);
+				}
+			}
+
+			StreamFilter filters = StreamFilter.NoFilter;
+			if ((_options & DocumentOption.Compress) == DocumentOption.Compress)
+				filters |= StreamFilter.FlateDecode;
+			if ((_options & DocumentOption.Encode) == DocumentOption.Encode)
+				filters |= StreamFilter.ASCII85Decode;
+
+			int count = _objects.Size;
+			for (int i = 0; i < count; i++)
+			{
+				Object o = _objects[i];
+				Stream stream = o is Template ? ((Template)o).Stream : o as Stream;
+				if (stream != null)
+				{
+					stream.Filters = filters;
+					stream.ApplyFilters();
+				}
+			}
+
+			DocumentWriter writer = new DocumentWriter(target);
+			writer.Write("%PDF-1.4");
+			writer.Write((byte)10);
+			writer.WriteUnchecked(new byte[] { (byte)'%', 0xE2, 0xE3, 0xCF, 0xD3, 10 });
+			long[] offsets = new long[count];
+			for (int i = 0; i < count; i++)
+			{
+				Object o = _objects[i];
+				offsets[i] = writer.Offset;
+				if (encryptor != null)
+				{
+					encryptor.SetObject(o.Number, o.Generation);
+				}
+				writer.Encryptor = encryptor;
+				o.Write(writer);
+				writer.Flush();
+			}
+			writer.Encryptor = null;
+
+			long xref = writer.Offset;
+			writer.Write("xref");
+			writer.Write((byte)10);
+			writer.Write("0 ");
+			writer.Write(count + 1);
+			writer.Write((byte)10);
+			writer.Write("0000000000 65535 f\r\n");
+			for (int i = 0; i < count; i++)
+			{
+				writer.Write(offsets[i].ToString("0000000000"));
+				writer.Write(" 00000 n\r\n");
+			}
+			Atoms.Dictionary trailer = new Atoms.Dictionary();
+			trailer.WrapBound = 1;
+			trailer.Content.Add(new Atoms.Name("Size"), new Atoms.Integer(count + 1));
+			trailer.Content.Add(new Atoms.Name("Root"), new Atoms.Reference(_catalog));
+			trailer.Content.Add(new Atoms.Name("Info"), new Atoms.Reference(_info));
+			if (_encrypt != null)
+			{
+				trailer.Content.Add(new Atoms.Name("Encrypt"), new Atoms.Reference(_encrypt));
+			}
+			writer.Write("trailer");
+			writer.Write((byte)10);
+			trailer.Write(writer);
+			writer.Write((byte)10);
+			writer.Write("startxref");
+			writer.Write((byte)10);
+			writer.Write(xref);
+			writer.Write((byte)10);
+			writer.Write("%%EOF");
+			writer.Write((byte)10);
+			writer.Flush();
+		}
+	}
+
+	/// <summary>The output of Document.Save: buffers what is written and passes it on to the target,
+	/// counting the bytes so that the cross-reference table gets each object's offset.</summary>
+	public class DocumentWriter : OutputStream
+	{
+		private System.IO.Stream _target;
+		private long _written;
+
+		public DocumentWriter(System.IO.Stream target)
+		{
+			_target = target;
+			_written = 0;
+		}
+
+		/// <summary>The offset of the next byte from the start of the file.</summary>
+		public long Offset
+		{
+			get { return _written + Size; }
+		}
+
+		public void Flush()
+		{
+			_target.Write(Buffer, 0, Size);
+			_written += Size;
+			Clear();
+		}
+	}
+}
