@@ -16,6 +16,7 @@ namespace Obmevel.PDF
 		private Obmevel.Utils.IO.FileBuffer _tempBuffer;
 		private FlateEncoder _flateEncoder;
 		private ASCII85Encoder _ascii85Encoder;
+		private FontCollection _fonts;
 
 		public Document()
 		{
@@ -25,6 +26,7 @@ namespace Obmevel.PDF
 			_tempBuffer = null;
 			_flateEncoder = new FlateEncoder();
 			_ascii85Encoder = new ASCII85Encoder();
+			_fonts = new FontCollection();
 
 			_catalog = new Catalog();
 			Add(_catalog);
@@ -104,14 +106,53 @@ namespace Obmevel.PDF
 			o.AddNotify();
 		}
 
+		/// <summary>The document's font for this face and style (one instance each), made at the first request.</summary>
 		public Obmevel.PDF.Font Font(System.Drawing.Font font, bool embed)
 		{
-			throw new NotImplementedException("issue 4");
+			Obmevel.PDF.Font found = FindFont(font.FontFamily.Name, font.Style, false, embed);
+			return found != null ? found : AddFont(new TrueTypeFont(_fonts.Size + 1, font), embed);
 		}
 
+		/// <summary>As Font(System.Drawing.Font, bool); null when no file of the LocalFont's family is found.</summary>
 		public Obmevel.PDF.Font Font(LocalFont font, bool embed)
 		{
-			throw new NotImplementedException("issue 4");
+			Obmevel.PDF.Font found = FindFont(font.Name, font.Style, true, embed);
+			return found != null ? found : AddFont(new TrueTypeFont(_fonts.Size + 1, font), embed);
+		}
+
+		private Obmevel.PDF.Font FindFont(string name, System.Drawing.FontStyle style, bool local, bool embed)
+		{
+			style &= System.Drawing.FontStyle.Bold | System.Drawing.FontStyle.Italic;
+			for (int i = 0; i < _fonts.Size; i++)
+			{
+				Obmevel.PDF.Font font = _fonts[i];
+				if ((font.LocalFont != null) == local && font.Style == style && string.Equals(font.Name, name, StringComparison.OrdinalIgnoreCase))
+				{
+					if (embed && !font.Embeded)
+					{
+						font.Embed();
+					}
+					return font;
+				}
+			}
+			return null;
+		}
+
+		private Obmevel.PDF.Font AddFont(TrueTypeFont font, bool embed)
+		{
+			// the font is no PDF object of its own: Init adds its descriptor and references
+			font.Document = this;
+			font.Init();
+			if (font.Corrupted)
+			{
+				return null;
+			}
+			if (embed)
+			{
+				font.Embed();
+			}
+			_fonts.Add(font);
+			return font;
 		}
 
 		public Obmevel.PDF.Image Image(System.Drawing.Image image, ImageCompressor compressor, bool cached)
