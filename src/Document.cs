@@ -114,9 +114,53 @@ namespace Obmevel.PDF
 			throw new NotImplementedException("issue 4");
 		}
 
+		// every image made so far: cached drawing reuses them, their count gives the next index
+		private ImageCollection _images = new ImageCollection();
+
 		public Obmevel.PDF.Image Image(System.Drawing.Image image, ImageCompressor compressor, bool cached)
 		{
-			throw new NotImplementedException("issue 5");
+			for (int i = 0; cached && i < _images.Size; i++)
+			{
+				if (_images[i].InternalImage == image && _images[i].Compressor.GetType() == compressor.GetType())
+				{
+					return _images[i];
+				}
+			}
+			Obmevel.PDF.Image result = new Obmevel.PDF.Image(_images.Size + 1);
+			result.InternalImage = image;
+			result.Compressor = compressor;
+			Add(result);
+			result.Init();
+			_images.Add(result);
+			if (System.Drawing.Image.IsAlphaPixelFormat(image.PixelFormat))
+			{
+				int[] pixels = ImageCompressor.Pixels(image);
+				bool transparent = false;
+				for (int i = 0; i < pixels.Length; i++)
+				{
+					int alpha = (pixels[i] >> 24) & 0xFF;
+					transparent |= alpha < 255;
+					// white (mask sample 1) is masked out
+					pixels[i] = alpha < 128 ? -1 : unchecked((int)0xFF000000);
+				}
+				if (transparent)
+				{
+					System.Drawing.Bitmap bitmap = new System.Drawing.Bitmap(image.Width, image.Height, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
+					System.Drawing.Imaging.BitmapData data = bitmap.LockBits(new System.Drawing.Rectangle(0, 0, image.Width, image.Height),
+						System.Drawing.Imaging.ImageLockMode.WriteOnly, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
+					System.Runtime.InteropServices.Marshal.Copy(pixels, 0, data.Scan0, pixels.Length);
+					bitmap.UnlockBits(data);
+					Obmevel.PDF.Image mask = new Obmevel.PDF.Image(result.Index);
+					mask.InternalImage = bitmap;
+					mask.Compressor = new FlateBWImageCompressor();
+					mask.IsMask = true;
+					Add(mask);
+					mask.Init();
+					result.Mask = mask;
+					result.Transparent = true;
+				}
+			}
+			return result;
 		}
 
 		public Obmevel.PDF.ExtGState ExtGState(GraphicsState state)

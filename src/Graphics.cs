@@ -71,8 +71,27 @@ namespace Obmevel.PDF
 		public void EndStrikeout() { throw new NotImplementedException("issue 4"); }
 
 		// images: issue 5
-		public void DrawImage(System.Drawing.Image image, float x, float y, float width, float height) { throw new NotImplementedException("issue 5"); }
-		public void DrawImage(System.Drawing.Image image, ImageCompressor compressor, float x, float y, float width, float height) { throw new NotImplementedException("issue 5"); }
+		public void DrawImage(System.Drawing.Image image, float x, float y, float width, float height)
+		{
+			DrawImage(image, new FlateRGBImageCompressor(), x, y, width, height);
+		}
+
+		public void DrawImage(System.Drawing.Image image, ImageCompressor compressor, float x, float y, float width, float height)
+		{
+			Image img = _arena.Image(image, compressor, true);
+			OutputStream content = _arena.Stream.Content;
+			content.Write("q ");
+			content.Write(width);
+			content.Write(" 0 0 ");
+			content.Write(height);
+			content.Write(' ');
+			content.Write(TranslateX(x));
+			content.Write(' ');
+			content.Write(TranslateY(y + height));
+			content.Write(" cm /");
+			content.Write(img.ResourceName());
+			content.Write(" Do Q\n");
+		}
 
 		// hyperlinks: issue 6
 		public void StartHyperlink(string href) { throw new NotImplementedException("issue 6"); }
