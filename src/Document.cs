@@ -16,6 +16,9 @@ namespace Obmevel.PDF
 		private Obmevel.Utils.IO.FileBuffer _tempBuffer;
 		private FlateEncoder _flateEncoder;
 		private ASCII85Encoder _ascii85Encoder;
+		private ExtGStateCollection _extGStates;
+		private int _patternCount;
+		private int _templateCount;
 
 		public Document()
 		{
@@ -25,6 +28,9 @@ namespace Obmevel.PDF
 			_tempBuffer = null;
 			_flateEncoder = new FlateEncoder();
 			_ascii85Encoder = new ASCII85Encoder();
+			_extGStates = new ExtGStateCollection();
+			_patternCount = 0;
+			_templateCount = 0;
 
 			_catalog = new Catalog();
 			Add(_catalog);
@@ -101,6 +107,11 @@ namespace Obmevel.PDF
 			_objects.Add(o);
 			o.Number = _objects.Size;
 			o.Document = this;
+			Template template = o as Template;
+			if (template != null && template.Index == 0)
+			{
+				template.Index = ++_templateCount;
+			}
 			o.AddNotify();
 		}
 
@@ -119,14 +130,72 @@ namespace Obmevel.PDF
 			throw new NotImplementedException("issue 5");
 		}
 
+		/// <summary>The opacity parameters for the state's pen and brush alpha, one per pair.</summary>
 		public Obmevel.PDF.ExtGState ExtGState(GraphicsState state)
 		{
-			throw new NotImplementedException("issue 3");
+			float strokeOpacity = state.StrokeAlpha / 255f;
+			float nonstrokeOpacity = state.FillAlpha / 255f;
+			for (int i = 0; i < _extGStates.Size; i++)
+			{
+				Obmevel.PDF.ExtGState cached = _extGStates[i];
+				if (cached.StrokeOpacity == strokeOpacity && cached.NonstrokeOpacity == nonstrokeOpacity)
+				{
+					return cached;
+				}
+			}
+			Obmevel.PDF.ExtGState extGState = new Obmevel.PDF.ExtGState(_extGStates.Size + 1);
+			extGState.StrokeOpacity = strokeOpacity;
+			extGState.NonstrokeOpacity = nonstrokeOpacity;
+			_extGStates.Add(extGState);
+			Add(extGState);
+			return extGState;
 		}
 
+		/// <summary>A shading pattern for a LinearGradientBrush, in the brush's coordinates; null for other brushes.</summary>
 		public Obmevel.PDF.Pattern Pattern(System.Drawing.Brush brush)
 		{
-			throw new NotImplementedException("issue 3");
+			System.Drawing.Drawing2D.LinearGradientBrush gradient = brush as System.Drawing.Drawing2D.LinearGradientBrush;
+			if (gradient == null)
+			{
+				return null;
+			}
+			LinearGradientFunction function = new LinearGradientFunction();
+			System.Drawing.Drawing2D.ColorBlend blend = null;
+			try
+			{
+				blend = gradient.InterpolationColors;
+			}
+			catch (ArgumentException)
+			{
+				// no interpolation colours set
+			}
+			if (blend != null && blend.Colors.Length > 1)
+			{
+				function.Colors = blend.Colors;
+				function.Positions = blend.Positions;
+			}
+			else
+			{
+				function.Colors = gradient.LinearColors;
+				function.Positions = new float[] { 0f, 1f };
+			}
+			// the gradient runs across the brush rectangle, as the brush transform places it
+			System.Drawing.RectangleF rectangle = gradient.Rectangle;
+			System.Drawing.PointF[] points = new System.Drawing.PointF[]
+			{
+				new System.Drawing.PointF(rectangle.Left, rectangle.Top + rectangle.Height / 2),
+				new System.Drawing.PointF(rectangle.Right, rectangle.Top + rectangle.Height / 2)
+			};
+			gradient.Transform.TransformPoints(points);
+			AxialShading shading = new AxialShading();
+			shading.Coords = new System.Drawing.RectangleF(points[0].X, points[0].Y, points[1].X - points[0].X, points[1].Y - points[0].Y);
+			shading.Function = function;
+			ShadingPattern pattern = new ShadingPattern(++_patternCount);
+			pattern.Shading = shading;
+			pattern.Document = this;
+			pattern.Init();
+			Add(pattern);
+			return pattern;
 		}
 
 		public void Save(string path)

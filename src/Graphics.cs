@@ -26,32 +26,339 @@ namespace Obmevel.PDF
 		}
 
 		// vector drawing: issue 3
-		public System.Drawing.Pen Pen { set { throw new NotImplementedException("issue 3"); } }
-		public System.Drawing.Brush Brush { set { throw new NotImplementedException("issue 3"); } }
-		public GraphicsState State { get { throw new NotImplementedException("issue 3"); } set { throw new NotImplementedException("issue 3"); } }
-		public void SaveState() { throw new NotImplementedException("issue 3"); }
-		public void RestoreState() { throw new NotImplementedException("issue 3"); }
-		public void SaveClip(float x, float y, float width, float height) { throw new NotImplementedException("issue 3"); }
-		public void RestoreClip() { throw new NotImplementedException("issue 3"); }
-		public void RotateAxes(float x, float y, float angle) { throw new NotImplementedException("issue 3"); }
-		public void DrawLine(float x1, float y1, float x2, float y2) { throw new NotImplementedException("issue 3"); }
-		public void DrawRectangle(float x, float y, float width, float height) { throw new NotImplementedException("issue 3"); }
-		public void FillRectangle(float x, float y, float width, float height) { throw new NotImplementedException("issue 3"); }
-		public void DrawEllipse(float x, float y, float width, float height) { throw new NotImplementedException("issue 3"); }
-		public void FillEllipse(float x, float y, float width, float height) { throw new NotImplementedException("issue 3"); }
-		public void DrawArc(float x, float y, float width, float height, float startAngle, float endAngle) { throw new NotImplementedException("issue 3"); }
-		public void FillArc(float x, float y, float width, float height, float startAngle, float endAngle) { throw new NotImplementedException("issue 3"); }
-		public void DrawPie(float x, float y, float width, float height, float startAngle, float endAngle) { throw new NotImplementedException("issue 3"); }
-		public void FillPie(float x, float y, float width, float height, float startAngle, float endAngle) { throw new NotImplementedException("issue 3"); }
-		public void DrawChord(float x, float y, float width, float height, float startAngle, float endAngle) { throw new NotImplementedException("issue 3"); }
-		public void FillChord(float x, float y, float width, float height, float startAngle, float endAngle) { throw new NotImplementedException("issue 3"); }
-		public void StartShape(PaintMode mode) { throw new NotImplementedException("issue 3"); }
-		public void MoveTo(float x, float y) { throw new NotImplementedException("issue 3"); }
-		public void LineTo(float x, float y) { throw new NotImplementedException("issue 3"); }
-		public void CurveTo(float x1, float y1, float x2, float y2, float x3, float y3) { throw new NotImplementedException("issue 3"); }
-		public void ClosePath() { throw new NotImplementedException("issue 3"); }
-		public void EndShape() { throw new NotImplementedException("issue 3"); }
-		public void DrawTemplate(Template template, float x, float y, float width, float height) { throw new NotImplementedException("issue 3"); }
+		private PaintMode _paintMode;
+
+		/// <summary>Sets the stroke colour, width, dash, cap and join.</summary>
+		public System.Drawing.Pen Pen
+		{
+			set
+			{
+				_arena.State.Pen = value;
+				OutputStream content = _arena.Stream.Content;
+				WriteColor(value.Color);
+				content.Write("RG ");
+				content.Write(value.Width);
+				content.Write(" w ");
+				content.Write(value.StartCap == System.Drawing.Drawing2D.LineCap.Round ? 1 : value.StartCap == System.Drawing.Drawing2D.LineCap.Square ? 2 : 0);
+				content.Write(" J ");
+				content.Write(value.LineJoin == System.Drawing.Drawing2D.LineJoin.Round ? 1 : value.LineJoin == System.Drawing.Drawing2D.LineJoin.Bevel ? 2 : 0);
+				content.Write(" j [");
+				if (value.DashStyle != System.Drawing.Drawing2D.DashStyle.Solid)
+				{
+					foreach (float dash in value.DashPattern)
+					{
+						content.Write(dash * value.Width);
+						content.Write(' ');
+					}
+				}
+				content.Write("] 0 d\n");
+				ApplyOpacity();
+			}
+		}
+
+		/// <summary>Sets the fill: a colour, or a shading pattern for a LinearGradientBrush.</summary>
+		public System.Drawing.Brush Brush
+		{
+			set
+			{
+				_arena.State.Brush = value;
+				OutputStream content = _arena.Stream.Content;
+				System.Drawing.SolidBrush solid = value as System.Drawing.SolidBrush;
+				if (solid != null)
+				{
+					WriteColor(solid.Color);
+					content.Write("rg\n");
+				}
+				else
+				{
+					Pattern pattern = _arena.Pattern(value);
+					if (pattern != null)
+					{
+						// the pattern keeps the brush's coordinates (top-left, y down): map them to PDF space
+						pattern.Matrix.YScale = -1;
+						pattern.Matrix.XPos = TranslateX(0);
+						pattern.Matrix.YPos = TranslateY(0);
+						content.Write("/Pattern cs /");
+						content.Write(pattern.ResourceName());
+						content.Write(" scn\n");
+					}
+				}
+				ApplyOpacity();
+			}
+		}
+
+		/// <summary>Gets a copy of the drawing state, or sets one back (its pen and brush are applied again).</summary>
+		public GraphicsState State
+		{
+			get { return _arena.State.Clone(); }
+			set
+			{
+				Pen = value.Pen;
+				Brush = value.Brush;
+			}
+		}
+
+		public void SaveState()
+		{
+			_arena.Stream.Content.Write("q\n");
+			_arena.SaveState(_arena.State.Clone());
+		}
+
+		public void RestoreState()
+		{
+			_arena.Stream.Content.Write("Q\n");
+			_arena.RestoreState();
+		}
+
+		/// <summary>Saves the state and clips drawing to the rectangle until RestoreClip.</summary>
+		public void SaveClip(float x, float y, float width, float height)
+		{
+			SaveState();
+			Rectangle(x, y, width, height);
+			_arena.Stream.Content.Write("W n\n");
+		}
+
+		public void RestoreClip()
+		{
+			RestoreState();
+		}
+
+		/// <summary>Rotates the axes about (x, y) by angle degrees, clockwise on the page.</summary>
+		public void RotateAxes(float x, float y, float angle)
+		{
+			OutputStream content = _arena.Stream.Content;
+			double radians = angle * Math.PI / 180;
+			float cos = (float)Math.Cos(radians);
+			float sin = (float)Math.Sin(radians);
+			float px = TranslateX(x);
+			float py = TranslateY(y);
+			content.Write(cos);
+			content.Write(' ');
+			content.Write(-sin);
+			content.Write(' ');
+			content.Write(sin);
+			content.Write(' ');
+			content.Write(cos);
+			content.Write(' ');
+			content.Write(px - cos * px - sin * py);
+			content.Write(' ');
+			content.Write(py + sin * px - cos * py);
+			content.Write(" cm\n");
+		}
+
+		public void DrawLine(float x1, float y1, float x2, float y2)
+		{
+			MoveTo(x1, y1);
+			LineTo(x2, y2);
+			Paint(false, false);
+		}
+
+		public void DrawRectangle(float x, float y, float width, float height)
+		{
+			Rectangle(x, y, width, height);
+			Paint(false, false);
+		}
+
+		public void FillRectangle(float x, float y, float width, float height)
+		{
+			Rectangle(x, y, width, height);
+			Paint(true, false);
+		}
+
+		public void DrawEllipse(float x, float y, float width, float height)
+		{
+			Arc(x, y, width, height, 0, 360, "m\n");
+			Paint(false, true);
+		}
+
+		public void FillEllipse(float x, float y, float width, float height)
+		{
+			Arc(x, y, width, height, 0, 360, "m\n");
+			Paint(true, true);
+		}
+
+		// Angles are in degrees, clockwise from the x axis (y down); endAngle is where the arc ends.
+		public void DrawArc(float x, float y, float width, float height, float startAngle, float endAngle)
+		{
+			Arc(x, y, width, height, startAngle, endAngle, "m\n");
+			Paint(false, false);
+		}
+
+		public void FillArc(float x, float y, float width, float height, float startAngle, float endAngle)
+		{
+			Arc(x, y, width, height, startAngle, endAngle, "m\n");
+			Paint(true, false);
+		}
+
+		public void DrawPie(float x, float y, float width, float height, float startAngle, float endAngle)
+		{
+			Pie(x, y, width, height, startAngle, endAngle);
+			Paint(false, true);
+		}
+
+		public void FillPie(float x, float y, float width, float height, float startAngle, float endAngle)
+		{
+			Pie(x, y, width, height, startAngle, endAngle);
+			Paint(true, true);
+		}
+
+		public void DrawChord(float x, float y, float width, float height, float startAngle, float endAngle)
+		{
+			Arc(x, y, width, height, startAngle, endAngle, "m\n");
+			Paint(false, true);
+		}
+
+		public void FillChord(float x, float y, float width, float height, float startAngle, float endAngle)
+		{
+			Arc(x, y, width, height, startAngle, endAngle, "m\n");
+			Paint(true, true);
+		}
+
+		/// <summary>Starts a path that EndShape fills (with the pen's outline) or strokes.</summary>
+		public void StartShape(PaintMode mode)
+		{
+			_paintMode = mode;
+		}
+
+		public void MoveTo(float x, float y)
+		{
+			Point(x, y);
+			_arena.Stream.Content.Write("m\n");
+		}
+
+		public void LineTo(float x, float y)
+		{
+			Point(x, y);
+			_arena.Stream.Content.Write("l\n");
+		}
+
+		public void CurveTo(float x1, float y1, float x2, float y2, float x3, float y3)
+		{
+			Point(x1, y1);
+			Point(x2, y2);
+			Point(x3, y3);
+			_arena.Stream.Content.Write("c\n");
+		}
+
+		public void ClosePath()
+		{
+			_arena.Stream.Content.Write("h\n");
+		}
+
+		public void EndShape()
+		{
+			Paint(_paintMode == PaintMode.Fill, false);
+		}
+
+		/// <summary>Draws a template scaled into the rectangle; a template not yet in the document is added to it.</summary>
+		public void DrawTemplate(Template template, float x, float y, float width, float height)
+		{
+			if (template.Document == null)
+			{
+				_arena.Document.Add(template);
+			}
+			_arena.RegisterTemplate(template);
+			OutputStream content = _arena.Stream.Content;
+			content.Write("q ");
+			content.Write(width / template.Width);
+			content.Write(" 0 0 ");
+			content.Write(height / template.Height);
+			content.Write(' ');
+			content.Write(TranslateX(x));
+			content.Write(' ');
+			content.Write(TranslateY(y + height));
+			content.Write(" cm /");
+			content.Write(template.ResourceName());
+			content.Write(" Do Q\n");
+		}
+
+		private void WriteColor(System.Drawing.Color color)
+		{
+			OutputStream content = _arena.Stream.Content;
+			content.Write(color.R / 255f);
+			content.Write(' ');
+			content.Write(color.G / 255f);
+			content.Write(' ');
+			content.Write(color.B / 255f);
+			content.Write(' ');
+		}
+
+		// Colour alpha goes through an ExtGState (CA for the pen, ca for the brush).
+		private void ApplyOpacity()
+		{
+			GraphicsState state = _arena.State;
+			if (state.ExtGState == null && state.StrokeAlpha == 255 && state.FillAlpha == 255)
+			{
+				return;
+			}
+			ExtGState extGState = _arena.ExtGState(state);
+			if (extGState != null && extGState != state.ExtGState)
+			{
+				state.ExtGState = extGState;
+				_arena.Stream.Content.Write("/" + extGState.ResourceName() + " gs\n");
+			}
+		}
+
+		private void Point(double x, double y)
+		{
+			OutputStream content = _arena.Stream.Content;
+			content.Write(TranslateX((float)x));
+			content.Write(' ');
+			content.Write(TranslateY((float)y));
+			content.Write(' ');
+		}
+
+		private void Rectangle(float x, float y, float width, float height)
+		{
+			OutputStream content = _arena.Stream.Content;
+			Point(x, y + height);
+			content.Write(width);
+			content.Write(' ');
+			content.Write(height);
+			content.Write(" re\n");
+		}
+
+		// An elliptic arc in Bézier curves of at most 90 degrees, begun with the operator first (m or l).
+		private void Arc(float x, float y, float width, float height, float startAngle, float endAngle, string first)
+		{
+			double rx = width / 2.0;
+			double ry = height / 2.0;
+			double cx = x + rx;
+			double cy = y + ry;
+			double a = startAngle * Math.PI / 180;
+			double sweep = (endAngle - startAngle) * Math.PI / 180;
+			int count = Math.Max(1, (int)Math.Ceiling(Math.Abs(sweep) / (Math.PI / 2) - 0.0001));
+			double step = sweep / count;
+			double k = 4.0 / 3.0 * Math.Tan(step / 4);
+			Point(cx + rx * Math.Cos(a), cy + ry * Math.Sin(a));
+			_arena.Stream.Content.Write(first);
+			for (int i = 0; i < count; i++)
+			{
+				double b = a + step;
+				Point(cx + rx * (Math.Cos(a) - k * Math.Sin(a)), cy + ry * (Math.Sin(a) + k * Math.Cos(a)));
+				Point(cx + rx * (Math.Cos(b) + k * Math.Sin(b)), cy + ry * (Math.Sin(b) - k * Math.Cos(b)));
+				Point(cx + rx * Math.Cos(b), cy + ry * Math.Sin(b));
+				_arena.Stream.Content.Write("c\n");
+				a = b;
+			}
+		}
+
+		private void Pie(float x, float y, float width, float height, float startAngle, float endAngle)
+		{
+			MoveTo(x + width / 2, y + height / 2);
+			Arc(x, y, width, height, startAngle, endAngle, "l\n");
+		}
+
+		// Fill also strokes with the pen, unless the pen is fully transparent.
+		private void Paint(bool fill, bool close)
+		{
+			OutputStream content = _arena.Stream.Content;
+			if (close)
+			{
+				content.Write("h ");
+			}
+			content.Write(!fill ? "S\n" : _arena.State.StrokeAlpha == 0 ? "f\n" : "B\n");
+		}
 
 		// text: issue 4
 		public System.Drawing.Font Font { set { throw new NotImplementedException("issue 4"); } }
