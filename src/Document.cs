@@ -16,6 +16,9 @@ namespace Obmevel.PDF
 		private Obmevel.Utils.IO.FileBuffer _tempBuffer;
 		private FlateEncoder _flateEncoder;
 		private ASCII85Encoder _ascii85Encoder;
+		private ExtGStateCollection _extGStates;
+		private int _patternCount;
+		private int _templateCount;
 		private FontCollection _fonts;
 
 		public Document()
@@ -26,6 +29,9 @@ namespace Obmevel.PDF
 			_tempBuffer = null;
 			_flateEncoder = new FlateEncoder();
 			_ascii85Encoder = new ASCII85Encoder();
+			_extGStates = new ExtGStateCollection();
+			_patternCount = 0;
+			_templateCount = 0;
 			_fonts = new FontCollection();
 
 			_catalog = new Catalog();
@@ -103,6 +109,11 @@ namespace Obmevel.PDF
 			_objects.Add(o);
 			o.Number = _objects.Size;
 			o.Document = this;
+			Template template = o as Template;
+			if (template != null && template.Index == 0)
+			{
+				template.Index = ++_templateCount;
+			}
 			o.AddNotify();
 		}
 
@@ -155,19 +166,121 @@ namespace Obmevel.PDF
 			return font;
 		}
 
+		// every image made so far: cached drawing reuses them, their count gives the next index
+		private ImageCollection _images = new ImageCollection();
+
 		public Obmevel.PDF.Image Image(System.Drawing.Image image, ImageCompressor compressor, bool cached)
 		{
-			throw new NotImplementedException("issue 5");
+			for (int i = 0; cached && i < _images.Size; i++)
+			{
+				if (_images[i].InternalImage == image && _images[i].Compressor.GetType() == compressor.GetType())
+				{
+					return _images[i];
+				}
+			}
+			Obmevel.PDF.Image result = new Obmevel.PDF.Image(_images.Size + 1);
+			result.InternalImage = image;
+			result.Compressor = compressor;
+			Add(result);
+			result.Init();
+			_images.Add(result);
+			if (System.Drawing.Image.IsAlphaPixelFormat(image.PixelFormat))
+			{
+				int[] pixels = ImageCompressor.Pixels(image);
+				bool transparent = false;
+				for (int i = 0; i < pixels.Length; i++)
+				{
+					int alpha = (pixels[i] >> 24) & 0xFF;
+					transparent |= alpha < 255;
+					// white (mask sample 1) is masked out
+					pixels[i] = alpha < 128 ? -1 : unchecked((int)0xFF000000);
+				}
+				if (transparent)
+				{
+					System.Drawing.Bitmap bitmap = new System.Drawing.Bitmap(image.Width, image.Height, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
+					System.Drawing.Imaging.BitmapData data = bitmap.LockBits(new System.Drawing.Rectangle(0, 0, image.Width, image.Height),
+						System.Drawing.Imaging.ImageLockMode.WriteOnly, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
+					System.Runtime.InteropServices.Marshal.Copy(pixels, 0, data.Scan0, pixels.Length);
+					bitmap.UnlockBits(data);
+					Obmevel.PDF.Image mask = new Obmevel.PDF.Image(result.Index);
+					mask.InternalImage = bitmap;
+					mask.Compressor = new FlateBWImageCompressor();
+					mask.IsMask = true;
+					Add(mask);
+					mask.Init();
+					result.Mask = mask;
+					result.Transparent = true;
+				}
+			}
+			return result;
 		}
 
+		/// <summary>The opacity parameters for the state's pen and brush alpha, one per pair.</summary>
 		public Obmevel.PDF.ExtGState ExtGState(GraphicsState state)
 		{
-			throw new NotImplementedException("issue 3");
+			float strokeOpacity = state.StrokeAlpha / 255f;
+			float nonstrokeOpacity = state.FillAlpha / 255f;
+			for (int i = 0; i < _extGStates.Size; i++)
+			{
+				Obmevel.PDF.ExtGState cached = _extGStates[i];
+				if (cached.StrokeOpacity == strokeOpacity && cached.NonstrokeOpacity == nonstrokeOpacity)
+				{
+					return cached;
+				}
+			}
+			Obmevel.PDF.ExtGState extGState = new Obmevel.PDF.ExtGState(_extGStates.Size + 1);
+			extGState.StrokeOpacity = strokeOpacity;
+			extGState.NonstrokeOpacity = nonstrokeOpacity;
+			_extGStates.Add(extGState);
+			Add(extGState);
+			return extGState;
 		}
 
+		/// <summary>A shading pattern for a LinearGradientBrush, in the brush's coordinates; null for other brushes.</summary>
 		public Obmevel.PDF.Pattern Pattern(System.Drawing.Brush brush)
 		{
-			throw new NotImplementedException("issue 3");
+			System.Drawing.Drawing2D.LinearGradientBrush gradient = brush as System.Drawing.Drawing2D.LinearGradientBrush;
+			if (gradient == null)
+			{
+				return null;
+			}
+			LinearGradientFunction function = new LinearGradientFunction();
+			System.Drawing.Drawing2D.ColorBlend blend = null;
+			try
+			{
+				blend = gradient.InterpolationColors;
+			}
+			catch (ArgumentException)
+			{
+				// no interpolation colours set
+			}
+			if (blend != null && blend.Colors.Length > 1)
+			{
+				function.Colors = blend.Colors;
+				function.Positions = blend.Positions;
+			}
+			else
+			{
+				function.Colors = gradient.LinearColors;
+				function.Positions = new float[] { 0f, 1f };
+			}
+			// the gradient runs across the brush rectangle, as the brush transform places it
+			System.Drawing.RectangleF rectangle = gradient.Rectangle;
+			System.Drawing.PointF[] points = new System.Drawing.PointF[]
+			{
+				new System.Drawing.PointF(rectangle.Left, rectangle.Top + rectangle.Height / 2),
+				new System.Drawing.PointF(rectangle.Right, rectangle.Top + rectangle.Height / 2)
+			};
+			gradient.Transform.TransformPoints(points);
+			AxialShading shading = new AxialShading();
+			shading.Coords = new System.Drawing.RectangleF(points[0].X, points[0].Y, points[1].X - points[0].X, points[1].Y - points[0].Y);
+			shading.Function = function;
+			ShadingPattern pattern = new ShadingPattern(++_patternCount);
+			pattern.Shading = shading;
+			pattern.Document = this;
+			pattern.Init();
+			Add(pattern);
+			return pattern;
 		}
 
 		public void Save(string path)
