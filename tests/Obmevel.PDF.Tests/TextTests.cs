@@ -51,10 +51,12 @@ namespace Obmevel.PDF.Tests
 			Obmevel.PDF.Graphics graphics = document.Pages.AddPage(300, 150).Graphics;
 			graphics.Font = new System.Drawing.Font("DejaVu Sans", 20);
 			Assert.True(graphics.CharWidth('W') > graphics.CharWidth('i'));
+			graphics.CharSpacing = 2;
 			float width = 0;
 			foreach (char ch in "iiiiWWWW")
 				width += graphics.CharWidth(ch);
 			graphics.DrawString(20, 20, "iiiiWWWW");
+			graphics.CharSpacing = 0;
 			float top = 20 + graphics.FontMetrics.Height;
 
 			graphics.LocalFont = new LocalFont("DejaVu Sans", FontStyle.Regular, 20);
@@ -71,13 +73,13 @@ namespace Obmevel.PDF.Tests
 			Tool.Run("pdftoppm", "-r 144 -png -singlefile " + path + " " + path);
 			using (Bitmap bitmap = new Bitmap(path + ".png"))
 			{
-				// rightmost ink of the first line, in points (2 pixels a point)
+				// rightmost ink of the first line, in points (2 pixels a point); the spacing after the last W has no ink
 				int right = 0;
 				for (int y = 40; y < top * 2; y++)
 					for (int x = 0; x < bitmap.Width; x++)
 						if (bitmap.GetPixel(x, y).GetBrightness() < 0.5f && x > right)
 							right = x;
-				Assert.InRange(right / 2f, 20 + width - 2, 20 + width + 2);
+				Assert.InRange(right / 2f, 20 + width - 2 - 2, 20 + width - 2 + 2);
 
 				// "underlined" has no descenders: ink below the baseline is the underline
 				int longest = 0;
