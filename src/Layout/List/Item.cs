@@ -2,6 +2,8 @@ using System.Drawing;
 
 namespace Obmevel.PDF.Layout.List
 {
+    using Font = System.Drawing.Font;
+
     public class Item : Group
     {
         #region Private fields

@@ -91,6 +91,7 @@ namespace Obmevel.PDF.Layout.List
             item.Parent = this;
             item.List = this;
             item.WidthPercentage = 100.0f;
+            item.BackColor = _itemColor;
             _items.Add(item);
             return item;
         }

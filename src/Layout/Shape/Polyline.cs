@@ -111,5 +111,58 @@ namespace Obmevel.PDF.Layout.Shape
 			}
 		}
 		#endregion
+
+		#region Public Methods
+		/// <summary>
+		/// Draws in the specified graphics.
+		/// </summary>
+		public override void Draw(Graphics graphics)
+		{
+			PointF siteOffset = _site.SiteToView(0, 0);
+			float siteX = siteOffset.X;
+			float siteY = siteOffset.Y;
+
+			if (_fill)
+			{
+				if (_stroke)
+				{
+					graphics.Pen = _style.Pen;
+				}
+				else
+				{
+					graphics.Pen = new Pen(Color.Transparent);
+				}
+				graphics.Brush = _style.Brush;
+				graphics.StartShape(PaintMode.Fill);
+			}
+			else if (_stroke)
+			{
+				graphics.Pen = _style.Pen;
+				graphics.StartShape(PaintMode.Stroke);
+			}
+			else
+			{
+				return;
+			}
+
+			for (int i = 0, j = _points.Count; i < j; i++)
+			{
+				PointF point = (PointF)_points[i];
+				if (i == 0)
+				{
+					graphics.MoveTo(point.X + siteX, point.Y + siteY);
+				}
+				else
+				{
+					graphics.LineTo(point.X + siteX, point.Y + siteY);
+				}
+			}
+			if (_close)
+			{
+				graphics.ClosePath();
+			}
+			graphics.EndShape();
+		}
+		#endregion
 	}
 }

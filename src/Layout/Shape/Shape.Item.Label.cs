@@ -2,6 +2,8 @@ using System.Drawing;
 
 namespace Obmevel.PDF.Layout.Shape
 {
+    using Font = System.Drawing.Font;
+
     public class Label : Element
     {
         #region Private fields

@@ -3,10 +3,13 @@ using System.Drawing;
 using Obmevel.PDF.Layout.Text.Atoms;
 using Obmevel.PDF.Layout.Text.Blocks;
 using Obmevel.PDF.Utils;
-using Image = Obmevel.PDF.Layout.Text.Blocks.Image;
 
 namespace Obmevel.PDF.Layout.Text
 {
+  using Image = Obmevel.PDF.Layout.Text.Blocks.Image;
+  using ImageCollection = Obmevel.PDF.Layout.Text.Blocks.ImageCollection;
+  using Font = System.Drawing.Font;
+
   public class Text : Block, IText
   {
     private static Style _defaultStyle;

@@ -1,0 +1,11 @@
+namespace Obmevel.PDF.Layout.Shape.Commands
+{
+	public enum CommandType
+	{
+		Default,
+		MoveTo,
+		LineTo,
+		CurveTo,
+		ClosePath
+	}
+}
