@@ -5,6 +5,11 @@ namespace Obmevel.PDF.Layout.Text
 	/// </summary>
 	public interface IText
 	{
+		/// <summary>
+		/// Gets the style content starts from.
+		/// </summary>
+		Style Style { get; }
+
 		void AddContent(string text, Style style, Hyperlink hyperlink);
 		void AddEOP();
 	}

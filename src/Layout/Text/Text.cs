@@ -407,7 +407,7 @@ namespace Obmevel.PDF.Layout.Text
     }
     #endregion
 
-    private static LineCollection ComposeLines(UnitCollection units, float width, float firstIndent, float leftIndent, float rightIndent)
+    internal static LineCollection ComposeLines(UnitCollection units, float width, float firstIndent, float leftIndent, float rightIndent)
     {
       LineCollection lines = new LineCollection();
 

@@ -1,0 +1,192 @@
+namespace Obmevel.PDF.Layout.Text
+{
+	/// <summary>
+	/// Represents the ordered areas of a flow.
+	/// </summary>
+	public class AreaCollection
+	{
+		private Area[] _buffer;
+		private int _size;
+		private int _capacity;
+		private int _growCapacity;
+
+		public AreaCollection() : this(10)
+		{
+		}
+
+		public AreaCollection(int capacity)
+		{
+			_capacity = capacity;
+			_growCapacity = 0;
+			_buffer = new Area[capacity];
+			_size = 0;
+		}
+
+		public Area[] Buffer
+		{
+			get { return _buffer; }
+		}
+
+		public int Size
+		{
+			get { return _size; }
+		}
+
+		public int GrowCapacity
+		{
+			get { return _growCapacity; }
+			set { _growCapacity = value; }
+		}
+
+		public Area this[int index]
+		{
+			get { return _buffer[index]; }
+			set { _buffer[index] = value; }
+		}
+
+		private void Grow()
+		{
+			if (_growCapacity == 0)
+				_capacity += _capacity;
+			else
+				_capacity += _growCapacity;
+			Area[] buffer = new Area[_capacity];
+			for (int i = 0; i < _size; i++)
+				buffer[i] = _buffer[i];
+			_buffer = buffer;
+		}
+
+		private void ShiftRight(int index, int shift)
+		{
+			int i = 0;
+			while (_size - i > index)
+			{
+				i += 1;
+				_buffer[_size + shift - i] = _buffer[_size - i];
+				_buffer[_size - i] = null;
+			}
+			_size += shift;
+		}
+
+		private void ShiftLeft(int index, int shift)
+		{
+			int index2 = index - shift;
+			int index1 = index;
+			int i = index2;
+			int shiftedSize = 0;
+			while (i < _size)
+			{
+				if (index2 >= 0 && index2 < _size && index1 >= 0 && index1 < _size)
+				{
+					_buffer[index2] = _buffer[index1];
+					shiftedSize += 1;
+				}
+				index2 += 1;
+				index1 += 1;
+				i += 1;
+			}
+			_size = index - shift + shiftedSize;
+			if (_size < 0)
+				_size = 0;
+		}
+
+		public int Add(Area value)
+		{
+			if (_size >= _capacity)
+				Grow();
+			_buffer[_size] = value;
+			_size += 1;
+			return _size - 1;
+		}
+
+		public void Add(Area[] buffer)
+		{
+			Add(buffer, 0, buffer.Length);
+		}
+
+		public void Add(Area[] buffer, int size)
+		{
+			Add(buffer, 0, size);
+		}
+
+		public void Add(Area[] buffer, int offset, int size)
+		{
+			int index = offset;
+			int endIndex = buffer.Length;
+			if (endIndex > offset + size)
+				endIndex = offset + size;
+			while (_size + endIndex - index > _capacity)
+				Grow();
+			while (index < endIndex)
+			{
+				_buffer[_size] = buffer[index];
+				_size += 1;
+				index += 1;
+			}
+		}
+
+		public void Insert(Area value, int index)
+		{
+			if (index >= _size)
+			{
+				Add(value);
+				return;
+			}
+			if (_size >= _capacity)
+				Grow();
+			ShiftRight(index, 1);
+			_buffer[index] = value;
+		}
+
+		public void Insert(Area[] buffer, int index)
+		{
+			Insert(buffer, 0, buffer.Length, index);
+		}
+
+		public void Insert(Area[] buffer, int size, int index)
+		{
+			Insert(buffer, 0, size, index);
+		}
+
+		public void Insert(Area[] buffer, int offset, int size, int index)
+		{
+			if (index >= _size)
+			{
+				Add(buffer, offset, size);
+				return;
+			}
+			int index2 = offset;
+			int endIndex = buffer.Length;
+			if (endIndex > offset + size)
+				endIndex = offset + size;
+			while (_size + endIndex - index2 > _capacity)
+				Grow();
+			int count = endIndex - index2;
+			if (count > 0)
+				ShiftRight(index, count);
+			while (index2 < endIndex)
+			{
+				_buffer[index] = buffer[index2];
+				index += 1;
+				index2 += 1;
+			}
+		}
+
+		public void Remove(int index)
+		{
+			ShiftLeft(index + 1, 1);
+		}
+
+		public void Remove(int index, int count)
+		{
+			ShiftLeft(index + count, count);
+		}
+
+		public void Clear()
+		{
+			for (int i = 0; i < _size; i++)
+				_buffer[i] = null;
+			_size = 0;
+		}
+	}
+}
