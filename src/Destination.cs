@@ -1,10 +1,37 @@
-using System;
+using Obmevel.PDF.Atoms;
 
 namespace Obmevel.PDF
 {
-	// explicit destinations: issue 6
-	public class Destination : Atoms.Atom
+	/// <summary>An explicit destination [page /XYZ left top zoom]: a point of a page, given from the top-left corner.</summary>
+	public class Destination : Atom
 	{
-		public override void Write(Obmevel.PDF.Utils.IOutputStream stream) { throw new NotImplementedException("issue 6"); }
+		private Page _page;
+		private float _left;
+		private float _top;
+		private float _zoom;
+
+		public Destination(Page page, float x, float y) : this(page, x, y, 0.0f)
+		{
+		}
+
+		/// <summary>A zoom of 0 keeps the viewer's zoom.</summary>
+		public Destination(Page page, float x, float y, float zoom)
+		{
+			_page = page;
+			_left = page.Graphics.TranslateX(x);
+			_top = page.Graphics.TranslateY(y);
+			_zoom = zoom;
+		}
+
+		public override void Write(Obmevel.PDF.Utils.IOutputStream stream)
+		{
+			Array array = new Array();
+			array.Content.Add(new Reference(_page));
+			array.Content.Add(new Name("XYZ"));
+			array.Content.Add(new Real(_left));
+			array.Content.Add(new Real(_top));
+			array.Content.Add(new Real(_zoom));
+			array.Write(stream);
+		}
 	}
 }

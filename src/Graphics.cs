@@ -75,8 +75,38 @@ namespace Obmevel.PDF
 		public void DrawImage(System.Drawing.Image image, ImageCompressor compressor, float x, float y, float width, float height) { throw new NotImplementedException("issue 5"); }
 
 		// hyperlinks: issue 6
-		public void StartHyperlink(string href) { throw new NotImplementedException("issue 6"); }
-		public void HyperlinkArea(float x, float y, float width, float height) { throw new NotImplementedException("issue 6"); }
-		public void EndHyperlink() { throw new NotImplementedException("issue 6"); }
+		// While _href is set, text drawing (DrawSolidString) adds its run through HyperlinkArea.
+		private string _href;
+		private URIAction _link;
+
+		public void StartHyperlink(string href)
+		{
+			_href = href;
+			_link = null;
+		}
+
+		/// <summary>Makes an area of the page a link to the current href; templates have no annotations.</summary>
+		public void HyperlinkArea(float x, float y, float width, float height)
+		{
+			Page page = _arena as Page;
+			if (_href == null || page == null)
+				return;
+			if (_link == null)
+			{
+				_link = new URIAction(_href);
+				page.Document.Add(_link);
+			}
+			LinkAnnot annot = new LinkAnnot();
+			annot.Rect = new System.Drawing.RectangleF(TranslateX(x), TranslateY(y + height), width, height);
+			annot.BorderWidth = 0.0f;
+			annot.Action = _link;
+			page.Annots.Add(annot);
+		}
+
+		public void EndHyperlink()
+		{
+			_href = null;
+			_link = null;
+		}
 	}
 }

@@ -53,7 +53,7 @@ namespace Obmevel.PDF
 					if (outline.Opened == false || outline.Content.Size == 0)
 						count += 1;
 					else
-						count += outline.Count;
+						count += 1 + outline.Count;
 				}
 				if (_opened == false)
 					count = -count;

@@ -100,6 +100,8 @@ namespace Obmevel.PDF
 				if (this._popup != null)
 				{
 					this._popup.Parent = this;
+					if (this._document != null && this._popup.Document == null)
+						this._document.Add(this._popup);
 				}
 			}
 		}
