@@ -30,8 +30,20 @@ namespace Obmevel.PDF
 			stream.Write("stream");
 			stream.Write((byte)13);
 			stream.Write((byte)10);
-			stream.WriteUnchecked(_content);
-			stream.Write((byte)13);
+			Encryptor encryptor = stream.Encryptor;
+			if (encryptor != null)
+			{
+				// the CR counts in /Length, so it is encrypted with the data
+				byte[] data = new byte[_content.Size + 1];
+				System.Array.Copy(_content.Buffer, data, _content.Size);
+				data[_content.Size] = 13;
+				stream.WriteUnchecked(encryptor.RC4Encryptor.Encrypt(data, encryptor.Key, Encryptor.KeyLength));
+			}
+			else
+			{
+				stream.WriteUnchecked(_content);
+				stream.Write((byte)13);
+			}
 			stream.Write("endstream");
 		}
 	}
