@@ -20,6 +20,7 @@ namespace Obmevel.PDF
 		private int _patternCount;
 		private int _templateCount;
 		private FontCollection _fonts;
+		private ImageCollection _images;
 
 		public Document()
 		{
@@ -33,6 +34,7 @@ namespace Obmevel.PDF
 			_patternCount = 0;
 			_templateCount = 0;
 			_fonts = new FontCollection();
+			_images = new ImageCollection();
 
 			_catalog = new Catalog();
 			Add(_catalog);
@@ -166,9 +168,7 @@ namespace Obmevel.PDF
 			return font;
 		}
 
-		// every image made so far: cached drawing reuses them, their count gives the next index
-		private ImageCollection _images = new ImageCollection();
-
+		/// <summary>The image object for a System.Drawing image; with cached, the one made before for it and this compressor type.</summary>
 		public Obmevel.PDF.Image Image(System.Drawing.Image image, ImageCompressor compressor, bool cached)
 		{
 			for (int i = 0; cached && i < _images.Size; i++)
