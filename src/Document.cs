@@ -19,6 +19,8 @@ namespace Obmevel.PDF
 		private ExtGStateCollection _extGStates;
 		private int _patternCount;
 		private int _templateCount;
+		private FontCollection _fonts;
+		private ImageCollection _images;
 
 		public Document()
 		{
@@ -31,6 +33,8 @@ namespace Obmevel.PDF
 			_extGStates = new ExtGStateCollection();
 			_patternCount = 0;
 			_templateCount = 0;
+			_fonts = new FontCollection();
+			_images = new ImageCollection();
 
 			_catalog = new Catalog();
 			Add(_catalog);
@@ -115,19 +119,100 @@ namespace Obmevel.PDF
 			o.AddNotify();
 		}
 
+		/// <summary>The document's font for this face and style (one instance each), made at the first request.</summary>
 		public Obmevel.PDF.Font Font(System.Drawing.Font font, bool embed)
 		{
-			throw new NotImplementedException("issue 4");
+			Obmevel.PDF.Font found = FindFont(font.FontFamily.Name, font.Style, false, embed);
+			return found != null ? found : AddFont(new TrueTypeFont(_fonts.Size + 1, font), embed);
 		}
 
+		/// <summary>As Font(System.Drawing.Font, bool); null when no file of the LocalFont's family is found.</summary>
 		public Obmevel.PDF.Font Font(LocalFont font, bool embed)
 		{
-			throw new NotImplementedException("issue 4");
+			Obmevel.PDF.Font found = FindFont(font.Name, font.Style, true, embed);
+			return found != null ? found : AddFont(new TrueTypeFont(_fonts.Size + 1, font), embed);
 		}
 
+		private Obmevel.PDF.Font FindFont(string name, System.Drawing.FontStyle style, bool local, bool embed)
+		{
+			style &= System.Drawing.FontStyle.Bold | System.Drawing.FontStyle.Italic;
+			for (int i = 0; i < _fonts.Size; i++)
+			{
+				Obmevel.PDF.Font font = _fonts[i];
+				if ((font.LocalFont != null) == local && font.Style == style && string.Equals(font.Name, name, StringComparison.OrdinalIgnoreCase))
+				{
+					if (embed && !font.Embeded)
+					{
+						font.Embed();
+					}
+					return font;
+				}
+			}
+			return null;
+		}
+
+		private Obmevel.PDF.Font AddFont(TrueTypeFont font, bool embed)
+		{
+			// the font is no PDF object of its own: Init adds its descriptor and references
+			font.Document = this;
+			font.Init();
+			if (font.Corrupted)
+			{
+				return null;
+			}
+			if (embed)
+			{
+				font.Embed();
+			}
+			_fonts.Add(font);
+			return font;
+		}
+
+		/// <summary>The image object for a System.Drawing image; with cached, the one made before for it and this compressor type.</summary>
 		public Obmevel.PDF.Image Image(System.Drawing.Image image, ImageCompressor compressor, bool cached)
 		{
-			throw new NotImplementedException("issue 5");
+			for (int i = 0; cached && i < _images.Size; i++)
+			{
+				if (_images[i].InternalImage == image && _images[i].Compressor.GetType() == compressor.GetType())
+				{
+					return _images[i];
+				}
+			}
+			Obmevel.PDF.Image result = new Obmevel.PDF.Image(_images.Size + 1);
+			result.InternalImage = image;
+			result.Compressor = compressor;
+			Add(result);
+			result.Init();
+			_images.Add(result);
+			if (System.Drawing.Image.IsAlphaPixelFormat(image.PixelFormat))
+			{
+				int[] pixels = ImageCompressor.Pixels(image);
+				bool transparent = false;
+				for (int i = 0; i < pixels.Length; i++)
+				{
+					int alpha = (pixels[i] >> 24) & 0xFF;
+					transparent |= alpha < 255;
+					// white (mask sample 1) is masked out
+					pixels[i] = alpha < 128 ? -1 : unchecked((int)0xFF000000);
+				}
+				if (transparent)
+				{
+					System.Drawing.Bitmap bitmap = new System.Drawing.Bitmap(image.Width, image.Height, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
+					System.Drawing.Imaging.BitmapData data = bitmap.LockBits(new System.Drawing.Rectangle(0, 0, image.Width, image.Height),
+						System.Drawing.Imaging.ImageLockMode.WriteOnly, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
+					System.Runtime.InteropServices.Marshal.Copy(pixels, 0, data.Scan0, pixels.Length);
+					bitmap.UnlockBits(data);
+					Obmevel.PDF.Image mask = new Obmevel.PDF.Image(result.Index);
+					mask.InternalImage = bitmap;
+					mask.Compressor = new FlateBWImageCompressor();
+					mask.IsMask = true;
+					Add(mask);
+					mask.Init();
+					result.Mask = mask;
+					result.Transparent = true;
+				}
+			}
+			return result;
 		}
 
 		/// <summary>The opacity parameters for the state's pen and brush alpha, one per pair.</summary>

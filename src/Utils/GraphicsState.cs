@@ -41,5 +41,19 @@ namespace Obmevel.PDF.Utils
 		{
 			return (GraphicsState)MemberwiseClone();
 		}
+
+		// text (issue 4): the current font and size, the char spacing set with Tc,
+		// and the font resource and size last set with Tf
+		private Obmevel.PDF.Font _font;
+		private float _fontSize;
+		private float _charSpacing;
+		private string _fontResource;
+		private float _fontResourceSize;
+
+		public Obmevel.PDF.Font Font { get { return _font; } set { _font = value; } }
+		public float FontSize { get { return _fontSize; } set { _fontSize = value; } }
+		public float CharSpacing { get { return _charSpacing; } set { _charSpacing = value; } }
+		public string FontResource { get { return _fontResource; } set { _fontResource = value; } }
+		public float FontResourceSize { get { return _fontResourceSize; } set { _fontResourceSize = value; } }
 	}
 }
