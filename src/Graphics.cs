@@ -474,6 +474,8 @@ namespace Obmevel.PDF
 				content.Write(") Tj\n");
 			}
 			content.Write("ET\n");
+			if (_href != null)
+				HyperlinkArea(x, y, _textX - x, font.Height * state.FontSize / 1000);
 		}
 
 		/// <summary>Moves the current text position (top-left space) without drawing.</summary>

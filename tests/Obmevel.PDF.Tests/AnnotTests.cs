@@ -39,6 +39,8 @@ namespace Obmevel.PDF.Tests
 			page.Graphics.StartHyperlink("https://example.org/a");
 			page.Graphics.HyperlinkArea(72, 100, 100, 20);
 			page.Graphics.HyperlinkArea(72, 130, 50, 20);
+			page.Graphics.Font = new System.Drawing.Font("DejaVu Sans", 10);
+			page.Graphics.DrawString(72, 160, "linked words");
 			page.Graphics.EndHyperlink();
 			GotoAction go = new GotoAction(new Destination(page2, 0, 100));
 			document.Add(go);
@@ -77,10 +79,11 @@ namespace Obmevel.PDF.Tests
 			Assert.Contains("/URI (https://example.org/a)", o[uri]);
 			Assert.Contains("/A " + uri + " 0 R /Border [ 0 0 0 ] /C [ 0 0 0 ] /H /N /Rect [ 72 672 172 692 ]", all);
 			Assert.Contains("/A " + uri + " 0 R /Border [ 0 0 0 ] /C [ 0 0 0 ] /H /N /Rect [ 72 642 122 662 ]", all);
+			Assert.Matches("/A " + uri + @" 0 R /Border \[ 0 0 0 \] /C \[ 0 0 0 \] /H /N /Rect \[ 72 620\.\d+ 1[34]\d(\.\d+)? 632 \]", all);
 			string goNum = Find(o, "/S /GoTo");
 			Assert.Contains("/D [ " + page2Num + " 0 R /XYZ 0 692 0 ]", o[goNum]);
 			Assert.Contains("/A " + goNum + " 0 R", all);
-			Assert.Matches(@"/Annots \[ (\d+ 0 R ){6}\]", o[pageNum]);
+			Assert.Matches(@"/Annots \[ (\d+ 0 R ){7}\]", o[pageNum]);
 
 			string root = Find(o, "/Type /Outlines"), na = Find(o, "/Title (A)"), na1 = Find(o, "/Title (A1)");
 			string na1a = Find(o, "/Title (A1a)"), na1b = Find(o, "/Title (A1b)"), na2 = Find(o, "/Title (A2)"), nb = Find(o, "/Title (B)");
