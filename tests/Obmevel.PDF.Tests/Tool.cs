@@ -1,6 +1,9 @@
 using System.Diagnostics;
 using System.IO;
 
+// libgdiplus measures text through pango, which crashes when tests run in parallel
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Obmevel.PDF.Tests
 {
 	/// <summary>Runs the PDF tools the tests read files back with.</summary>
