@@ -148,7 +148,7 @@ namespace Obmevel.PDF.Layout.Text
 						string color = null;
 						foreach (Match m in _attribute.Matches(tag))
 						{
-							string value = m.Groups[2].Value + m.Groups[3].Value + m.Groups[4].Value;
+							string value = Value(m);
 							switch (m.Groups[1].Value.ToLowerInvariant())
 							{
 								case "face": face = value; break;
@@ -173,7 +173,7 @@ namespace Obmevel.PDF.Layout.Text
 					{
 						if (m.Groups[1].Value.ToLowerInvariant() == "href")
 						{
-							hyperlink = new Hyperlink(m.Groups[2].Value + m.Groups[3].Value + m.Groups[4].Value);
+							hyperlink = new Hyperlink(Value(m));
 						}
 					}
 					break;
@@ -186,6 +186,17 @@ namespace Obmevel.PDF.Layout.Text
 			frame.Hyperlink = hyperlink;
 			frame.Parent = parent;
 			return frame;
+		}
+
+		// the value of an attribute, entities decoded
+		private static string Value(Match attribute)
+		{
+			string value = attribute.Groups[2].Value + attribute.Groups[3].Value + attribute.Groups[4].Value;
+			return Regex.Replace(value, "&([#\\w]+);", delegate (Match m)
+			{
+				char ch = Entity(m.Groups[1].Value);
+				return ch != '\0' ? ch.ToString() : m.Value;
+			});
 		}
 
 		// a copy of the style with another face and size (when given), more font style flags and a colour (when given)
