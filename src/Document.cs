@@ -171,6 +171,11 @@ namespace Obmevel.PDF
 		/// <summary>The image object for a System.Drawing image; with cached, the one made before for it and this compressor type.</summary>
 		public Obmevel.PDF.Image Image(System.Drawing.Image image, ImageCompressor compressor, bool cached)
 		{
+			// as Image.Init: no compressor is Flate RGB
+			if (compressor == null)
+			{
+				compressor = new FlateRGBImageCompressor();
+			}
 			for (int i = 0; cached && i < _images.Size; i++)
 			{
 				if (_images[i].InternalImage == image && _images[i].Compressor.GetType() == compressor.GetType())
@@ -184,7 +189,7 @@ namespace Obmevel.PDF
 			Add(result);
 			result.Init();
 			_images.Add(result);
-			if (System.Drawing.Image.IsAlphaPixelFormat(image.PixelFormat))
+			if (image != null && System.Drawing.Image.IsAlphaPixelFormat(image.PixelFormat))
 			{
 				int[] pixels = ImageCompressor.Pixels(image);
 				bool transparent = false;
@@ -312,6 +317,15 @@ namespace Obmevel.PDF
 				}
 			}
 
+			// embedding follows the option as it stands now, as the filters do
+			for (int i = 0; (_options & DocumentOption.EmbedFonts) == DocumentOption.EmbedFonts && i < _fonts.Size; i++)
+			{
+				if (!_fonts[i].Embeded)
+				{
+					_fonts[i].Embed();
+				}
+			}
+
 			StreamFilter filters = StreamFilter.NoFilter;
 			if ((_options & DocumentOption.Compress) == DocumentOption.Compress)
 				filters |= StreamFilter.FlateDecode;
@@ -381,6 +395,12 @@ namespace Obmevel.PDF
 			writer.Write("%%EOF");
 			writer.Write((byte)10);
 			writer.Flush();
+			// the images are written: the temporary file is done with
+			if (_tempBuffer != null)
+			{
+				_tempBuffer.Dispose();
+				_tempBuffer = null;
+			}
 		}
 	}
 

@@ -105,10 +105,14 @@ namespace Obmevel.PDF
 			_arena.SaveState(_arena.State.Clone());
 		}
 
+		/// <summary>Restores the last saved state; with none saved, does nothing.</summary>
 		public void RestoreState()
 		{
-			_arena.Stream.Content.Write("Q\n");
-			_arena.RestoreState();
+			GraphicsState state = _arena.State;
+			if (_arena.RestoreState() != state)
+			{
+				_arena.Stream.Content.Write("Q\n");
+			}
 		}
 
 		/// <summary>Saves the state and clips drawing to the rectangle until RestoreClip.</summary>
@@ -260,7 +264,12 @@ namespace Obmevel.PDF
 			}
 			_arena.RegisterTemplate(template);
 			OutputStream content = _arena.Stream.Content;
-			content.Write("q ");
+			// the template draws from the default state, whatever the page has set
+			content.Write("q 0 0 0 RG 1 w 0 J 0 j [] 0 d 0 0 0 rg 0 Tc ");
+			if (_arena.State.ExtGState != null)
+			{
+				content.Write("/" + _arena.ExtGState(new GraphicsState()).ResourceName() + " gs ");
+			}
 			content.Write(width / template.Width);
 			content.Write(" 0 0 ");
 			content.Write(height / template.Height);
@@ -374,10 +383,20 @@ namespace Obmevel.PDF
 			set { SetFont(_arena.Font(value, EmbedFonts()), value.SizeInPoints); }
 		}
 
-		/// <summary>A LocalFont whose file is not found leaves the current font in place.</summary>
+		/// <summary>A LocalFont whose file is not found leaves the current font in place;
+		/// with no current font, System.Drawing gives one of that family, style and size.</summary>
 		public LocalFont LocalFont
 		{
-			set { SetFont(_arena.Font(value, EmbedFonts()), value.Size); }
+			set
+			{
+				Obmevel.PDF.Font font = _arena.Font(value, EmbedFonts());
+				if (font == null && _arena.State.Font == null)
+				{
+					Font = new System.Drawing.Font(value.Name, value.Size, value.Style);
+					return;
+				}
+				SetFont(font, value.Size);
+			}
 		}
 
 		/// <summary>Metrics of the current font at its size, in points.</summary>

@@ -22,7 +22,8 @@ namespace Obmevel.PDF.Layout
 		{
 			_type = BulletType.BlackCircle;
 			_style = null;
-			_indent = 0;
+			// room for a bullet or a short number in the default 12-point style
+			_indent = 24;
 			_offsetX = 0;
 			_offsetY = 0;
 			_glyph = 0;

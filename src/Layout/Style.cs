@@ -148,7 +148,11 @@ namespace Obmevel.PDF.Layout
 		/// </summary>
 		public Style Clone()
 		{
-			return (Style)MemberwiseClone();
+			Style style = (Style)MemberwiseClone();
+			// the copy owns its pen and brush, so that changing them changes no other style
+			style._pen = _pen != null ? (Pen)_pen.Clone() : null;
+			style._brush = _brush != null ? (Brush)_brush.Clone() : null;
+			return style;
 		}
 		#endregion
 	}

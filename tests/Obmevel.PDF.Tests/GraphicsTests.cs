@@ -53,9 +53,9 @@ namespace Obmevel.PDF.Tests
 			g.RestoreState();
 
 			Template template = new Template(40, 20);
-			template.Graphics.Brush = Brushes.Magenta;
 			template.Graphics.FillRectangle(0, 0, 20, 20);
 			g.DrawTemplate(template, 220, 260, 80, 40);
+			g.Pen = new Pen(Color.Red, 4);  // the template keeps its default black, whatever the page sets
 			g.DrawTemplate(template, 320, 260, 40, 20);
 
 			string path = Tool.TempPath("graphics.pdf");
@@ -79,9 +79,9 @@ namespace Obmevel.PDF.Tests
 				Near(Color.White, bitmap.GetPixel(40, 320));
 				Near(Color.Red, bitmap.GetPixel(145, 300));
 				Near(Color.White, bitmap.GetPixel(180, 265));
-				Near(Color.Magenta, bitmap.GetPixel(240, 280));
+				Near(Color.Black, bitmap.GetPixel(240, 280));
 				Near(Color.White, bitmap.GetPixel(280, 280));
-				Near(Color.Magenta, bitmap.GetPixel(330, 270));
+				Near(Color.Black, bitmap.GetPixel(330, 270));
 				Near(Color.White, bitmap.GetPixel(350, 270));
 			}
 		}
@@ -102,6 +102,7 @@ namespace Obmevel.PDF.Tests
 			g.SaveState();
 			g.Brush = half;
 			g.RestoreState();
+			g.RestoreState();  // unmatched: nothing to restore, and the page goes on
 			g.Brush = half;
 			g.FillRectangle(60, 10, 30, 30);
 

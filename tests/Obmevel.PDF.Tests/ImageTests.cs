@@ -29,6 +29,7 @@ namespace Obmevel.PDF.Tests
 					}
 				}
 			}
+			int temporaryFiles = System.IO.Directory.GetFiles(System.IO.Path.GetTempPath(), "tmp*.tmp").Length;
 			Document document = new Document();
 			if (tempFile)
 			{
@@ -37,7 +38,7 @@ namespace Obmevel.PDF.Tests
 			Page page = document.Pages.AddPage(400, 200);
 			Graphics graphics = page.Graphics;
 			graphics.DrawImage(quarters, 0, 0, 80, 80);
-			graphics.DrawImage(quarters, new FlateRGBImageCompressor(), 0, 100, 80, 80);
+			graphics.DrawImage(quarters, null, 0, 100, 80, 80);
 			graphics.DrawImage(quarters, new FlateGreyImageCompressor(), 100, 0, 80, 80);
 			graphics.DrawImage(quarters, new JPEGImageCompressor(), 100, 100, 80, 80);
 			graphics.DrawImage(pattern, new FlateBWImageCompressor(), 200, 0, 64, 64);
@@ -45,6 +46,8 @@ namespace Obmevel.PDF.Tests
 			graphics.DrawImage(holed, 300, 0, 80, 80);
 			string path = Tool.TempPath("images" + tempFile + ".pdf");
 			document.Save(path);
+			// the temporary file is gone once the document is saved
+			Assert.Equal(temporaryFiles, System.IO.Directory.GetFiles(System.IO.Path.GetTempPath(), "tmp*.tmp").Length);
 
 			Tool.Run("qpdf", "--check " + path);
 			string list = Tool.Run("pdfimages", "-list " + path);

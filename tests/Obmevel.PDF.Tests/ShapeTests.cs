@@ -64,6 +64,12 @@ namespace Obmevel.PDF.Tests
 			rule.Left = 0; rule.Top = 220;
 			rule.Style.Pen = new Pen(Color.Black, 4);
 
+			// changing one line's pen leaves the other line's alone
+			Shape.Line wide = canvas.AddLine(), thin = canvas.AddLine();
+			wide.X1 = 10; wide.Y1 = thin.Y1 = wide.Y2 = thin.Y2 = 250; wide.X2 = thin.X1 = 150; thin.X2 = 300;
+			wide.Style.Pen.Width = 8;
+			wide.Style.Pen.Color = Color.Red;
+
 			canvas.Measure(page.Graphics);
 			canvas.Draw(page.Graphics);
 			string path = Tool.TempPath("shape.pdf");
@@ -86,6 +92,8 @@ namespace Obmevel.PDF.Tests
 				AssertColor(page72, x0 + 355, y0 + 30, canvas.BackColor);
 				AssertColor(page72, x0 + 60, y0 + 145, Color.Cyan);
 				AssertColor(page72, x0 + 200, y0 + 222, Color.Black);
+				AssertColor(page72, x0 + 80, y0 + 253, Color.Red);
+				AssertColor(page72, x0 + 220, y0 + 253, canvas.BackColor);
 				AssertColor(page72, Left + Width - 20, Top + Height - 20, canvas.BackColor);
 				AssertColor(page72, Left + 1, Top + 150, Color.Black);
 				AssertColor(page72, Left - 10, Top + 150, Color.White);

@@ -52,7 +52,6 @@ namespace Obmevel.PDF.Tests
 				list.StartNumber = 3;
 				list.Interval = 2;
 				list.Bullets.Type = types[i];
-				list.Bullets.Indent = 30;
 				list.ItemColor = Color.FromArgb(200, 230, 255);
 				list.AddItem().AddText().AddContent("item" + i + "a");
 				list.AddItem().AddText().AddContent("item" + i + "b");

@@ -141,7 +141,7 @@ namespace Obmevel.PDF.Tests
 			Page page = document.Pages.AddPage(400, 300);
 			Layout.Text.Text text = NewText();
 			text.AddRichContent("Justified text wraps over <i>several</i> lines of the page, and <b>bold words</b> stay in the"
-				+ " <font color=\"#ff0000\">flow</font> while <u>underlined words</u> follow; water is H<sub>2</sub>O and this"
+				+ " <font color=\"#ff0000\">flow</font> <font color=\"notacolor\">while</font> <u>underlined words</u> follow; water is H<sub>2</sub>O and this"
 				+ " <a href=\"http://example.com/rich?a=1&amp;b=2\">linked text</a><br>points to an example site, and the last line ends short.");
 			text.Measure(page.Graphics);
 			text.Draw(page.Graphics);
@@ -167,6 +167,8 @@ namespace Obmevel.PDF.Tests
 			Page page2 = document.Pages.AddPage(300, 300);
 			Flow flow = new Flow();
 			flow.Style = Style(FontStyle.Regular);
+			// no such font installed: System.Drawing gives a face of its own
+			flow.Style.LocalFont = new Obmevel.PDF.Utils.LocalFont("No Such Family", FontStyle.Regular, 11);
 			flow.Interval = 2;
 			string all = "";
 			for (int i = 1; i <= 30; i++)

@@ -22,7 +22,6 @@ namespace Obmevel.PDF.Tests
 		public void DrawsUnicodeTextInBothFontKinds(bool embed)
 		{
 			Document document = new Document();
-			document.Options = DocumentOption.Compress | (embed ? DocumentOption.EmbedFonts : DocumentOption.None);
 			Obmevel.PDF.Graphics graphics = document.Pages.AddPage().Graphics;
 			graphics.Font = new System.Drawing.Font("DejaVu Sans", 14);
 			for (int i = 0; i < Words.Length; i++)
@@ -31,6 +30,8 @@ namespace Obmevel.PDF.Tests
 			for (int i = 0; i < Words.Length; i++)
 				graphics.DrawSolidString(50, 200 + 20 * i, Words[i].ToCharArray());
 			string path = Tool.TempPath(embed ? "font-text-embedded.pdf" : "font-text.pdf");
+			// the options as they stand at Save rule, embedding too
+			document.Options = DocumentOption.Compress | (embed ? DocumentOption.EmbedFonts : DocumentOption.None);
 			document.Save(path);
 
 			Tool.Run("qpdf", "--check " + path);

@@ -215,7 +215,14 @@ namespace Obmevel.PDF.Layout.Text
 			}
 			if (color != null)
 			{
-				result.Brush = new SolidBrush(ColorTranslator.FromHtml(color));
+				try
+				{
+					result.Brush = new SolidBrush(ColorTranslator.FromHtml(color));
+				}
+				catch (System.Exception)
+				{
+					// a colour that cannot be read keeps the current one (.NET Framework throws a plain Exception)
+				}
 			}
 			return result;
 		}
