@@ -65,8 +65,8 @@ namespace Obmevel.PDF
 		/// when creating the file.</summary>
 		/// <param name="encryptor">The encryptor used in the PDF document for encrypting all content streams.</param>
 		/// <remarks>The passwords are padded to 32 bytes, the owner key is created by RC4 encryption of the padded user
-		/// password with the MD5 hash of the padded owner password, and the master key is the MD5 hash of the padded
-		/// user password, the owner key and the permission flags.</remarks>
+		/// password with the MD5 hash of the padded owner password (the user password when no owner password is set),
+		/// and the master key is the MD5 hash of the padded user password, the owner key and the permission flags.</remarks>
 		public void CreateKeys(Encryptor encryptor)
 		{
 			if(encryptor!=null)
@@ -97,7 +97,7 @@ namespace Obmevel.PDF
 				}
 				else
 				{
-					Array.Copy(_padding,0,oktream,0,32);
+					Array.Copy(uktream,0,oktream,0,32);
 				}
 				MD5 md5=encryptor.MD5;
 				RC4Encryptor rc4Encryptor=encryptor.RC4Encryptor;

@@ -70,7 +70,7 @@ namespace Obmevel.PDF
 		{
 			if(_growCapacity==0)
 			{
-				_capacity+=_capacity;
+				_capacity+=_capacity>0?_capacity:1;
 			}
 			else
 			{

@@ -103,7 +103,7 @@ namespace Obmevel.PDF
             g = _textColor.G / 255.0F;
             b = _textColor.B / 255.0F;
 
-            string da = r + " " + g + " " + b + " rg /Helv " + _textSize + " Tf";
+            string da = string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0} {1} {2} rg /Helv {3} Tf", r, g, b, _textSize);
             entries.Add(new Name("DA"), new String(da));
 
             if (_title != null && _title.Length > 0)

@@ -61,16 +61,16 @@ namespace Obmevel.PDF
                     {
                         interval = 1;
                     }
-                    float dr = (color2.R - color1.R) / interval;
-                    float dg = (color2.G - color1.G) / interval;
-                    float db = (color2.B - color1.B) / interval;
-                    byte r = color1.R, g = color1.G, b = color1.B;
+                    float dr = (color2.R - color1.R) / (float)interval;
+                    float dg = (color2.G - color1.G) / (float)interval;
+                    float db = (color2.B - color1.B) / (float)interval;
+                    float r = color1.R, g = color1.G, b = color1.B;
                     for (; step < limit; ++step)
                     {
-                        _gradient[step] = Color.FromArgb(r, g, b);
-                        r = (byte)(r + dr);
-                        g = (byte)(g + dg);
-                        b = (byte)(b + db);
+                        _gradient[step] = Color.FromArgb((int)r, (int)g, (int)b);
+                        r += dr;
+                        g += dg;
+                        b += db;
                     }
                     ++loop;
                 }

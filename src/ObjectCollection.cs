@@ -44,7 +44,7 @@ namespace Obmevel.PDF
 		private void Grow()
 		{
 			if (_growCapacity == 0)
-				_capacity += _capacity;
+				_capacity += _capacity > 0 ? _capacity : 1;
 			else
 				_capacity += _growCapacity;
 			Object[] buffer = new Object[_capacity];

@@ -60,7 +60,7 @@ namespace Obmevel.PDF
 		private void Grow()
 		{
 			if (_growCapacity == 0)
-				_capacity += _capacity;
+				_capacity += _capacity > 0 ? _capacity : 1;
 			else
 				_capacity += _growCapacity;
 			Outline[] buffer = new Outline[_capacity];
@@ -137,6 +137,11 @@ namespace Obmevel.PDF
 				Grow();
 			while (index < endIndex)
 			{
+				if (_owner != null)
+				{
+					buffer[index].Parent = _owner;
+					_owner.Document.Add(buffer[index]);
+				}
 				_buffer[_size] = buffer[index];
 				_size += 1;
 				index += 1;
@@ -189,6 +194,11 @@ namespace Obmevel.PDF
 				ShiftRight(index, count);
 			while (index2 < endIndex)
 			{
+				if (_owner != null)
+				{
+					buffer[index2].Parent = _owner;
+					_owner.Document.Add(buffer[index2]);
+				}
 				_buffer[index] = buffer[index2];
 				index += 1;
 				index2 += 1;

@@ -113,7 +113,7 @@ namespace Obmevel.PDF
 		/// </summary>
 		private void Grow()
 		{
-			if (this._growCapacity == 0) this._capacity = this._capacity + this._capacity; 
+			if (this._growCapacity == 0) this._capacity = this._capacity + (this._capacity > 0 ? this._capacity : 1); 
 			else this._capacity = this._capacity + this._growCapacity; 
 
 			Template [] buffer = new Template[this._capacity];

@@ -103,7 +103,7 @@ namespace Obmevel.PDF.Atoms
 			private void Grow()
 			{
 				if (_growCapacity == 0)
-					_capacity += _capacity;
+					_capacity += _capacity > 0 ? _capacity : 1;
 				else
 					_capacity += _growCapacity;
 				Entry[] buffer = new Entry[_capacity];
@@ -210,7 +210,7 @@ namespace Obmevel.PDF.Atoms
 			private void Grow()
 			{
 				if (_growCapacity == 0)
-					_capacity += _capacity;
+					_capacity += _capacity > 0 ? _capacity : 1;
 				else
 					_capacity += _growCapacity;
 				Atom[] buffer = new Atom[_capacity];

@@ -47,7 +47,7 @@ namespace Obmevel.PDF.Layout
 		private void Grow()
 		{
 			if (_growCapacity == 0)
-				_capacity += _capacity;
+				_capacity += _capacity > 0 ? _capacity : 1;
 			else
 				_capacity += _growCapacity;
 			Element[] buffer = new Element[_capacity];

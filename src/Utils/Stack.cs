@@ -28,7 +28,7 @@ namespace Obmevel.Utils.Collections
 		private void Grow()
 		{
 			if (_growCapacity == 0)
-				_capacity += _capacity;
+				_capacity += _capacity > 0 ? _capacity : 1;
 			else
 				_capacity += _growCapacity;
 			object[] buffer = new object[_capacity];

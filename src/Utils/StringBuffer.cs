@@ -47,7 +47,7 @@ namespace Obmevel.Utils.Text
 		private void Grow()
 		{
 			if (_growCapacity == 0)
-				_capacity += _capacity;
+				_capacity += _capacity > 0 ? _capacity : 1;
 			else
 				_capacity += _growCapacity;
 			char[] buffer = new char[_capacity];

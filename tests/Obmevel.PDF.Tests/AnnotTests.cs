@@ -35,7 +35,7 @@ namespace Obmevel.PDF.Tests
 			popup.Rect = new RectangleF(100, 500, 200, 100);
 			note.Popup = popup;
 			page.AddPopupAnnot(300, 40, 120, 60, true);
-			page.AddFreeTextAnnot(100, 200, 150, 40, 1, "Free text", Color.White, Color.Red, 12);
+			page.AddFreeTextAnnot(100, 200, 150, 40, 1, "Free text", Color.White, Color.Red, 12.5f);
 			page.Graphics.StartHyperlink("https://example.org/a");
 			page.Graphics.HyperlinkArea(72, 100, 100, 20);
 			page.Graphics.HyperlinkArea(72, 130, 50, 20);
@@ -53,12 +53,22 @@ namespace Obmevel.PDF.Tests
 			document.Outlines.Content.Add(a);
 			Outline a1 = new Outline("A1", new Destination(page2, 0, 0), false);
 			a.Content.Add(a1);
-			a1.Content.Add(new Outline("A1a", null, true));
 			a1.Content.Add(new Outline("A1b", null, true));
-			a.Content.Add(new Outline("A2", null, true));
+			a1.Content.Insert(new Outline[] { new Outline("A1a", null, true) }, 0);
+			a.Content.Add(new Outline[] { new Outline("A2", null, true) });
 			document.Outlines.Content.Add(new Outline("B", null, true));
 			string path = Tool.TempPath("annots.pdf");
-			document.Save(path);
+			// numbers are written the same under a culture with a decimal comma
+			System.Globalization.CultureInfo culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+			System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+			try
+			{
+				document.Save(path);
+			}
+			finally
+			{
+				System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+			}
 
 			Tool.Run("qpdf", "--check " + path);
 			Dictionary<string, string> o = Objects(Tool.Qdf(path));
@@ -72,7 +82,7 @@ namespace Obmevel.PDF.Tests
 			Assert.Contains("/Parent " + textNum + " 0 R /Rect [ 100 500 300 600 ]", o[popupNum]);
 			Assert.Matches(@"/Open true .*/Rect \[ 300 692 420 752 \] /Subtype /Popup", o[Find(o, "/Open true")]);
 			string free = o[Find(o, "/Subtype /FreeText")];
-			Assert.Contains("/DA (1 0 0 rg /Helv 12 Tf)", free);
+			Assert.Contains("/DA (1 0 0 rg /Helv 12.5 Tf)", free);
 			Assert.Contains("/Rect [ 100 552 250 592 ]", free);
 			string all = string.Join("|", o.Values);
 			string uri = Find(o, "/S /URI");

@@ -45,5 +45,25 @@ namespace Obmevel.PDF.Tests
 			Assert.Single(System.Text.RegularExpressions.Regex.Matches(check, "WARNING"));
 			Assert.Contains("invalid /ID in trailer dictionary", check);
 		}
+
+		[Fact]
+		public void UserPasswordAloneKeepsTheFileClosed()
+		{
+			Document document = new Document();
+			Page page = document.Pages.AddPage();
+			page.Graphics.Font = new System.Drawing.Font("DejaVu Sans", 14);
+			page.Graphics.DrawString(72, 72, "Hidden words");
+			Encrypt encrypt = new Encrypt();
+			encrypt.User = "user";
+			document.Encrypt = encrypt;
+			string path = Tool.TempPath("encrypted-user.pdf");
+			document.Save(path);
+
+			Assert.Contains("Hidden words", Tool.Run("pdftotext", "-upw user " + path + " -"));
+			// no empty owner password opens it
+			int exitCode;
+			Assert.Contains("Incorrect password", Tool.Run("pdftotext", path + " -", out exitCode));
+			Assert.NotEqual(0, exitCode);
+		}
 	}
 }

@@ -51,6 +51,9 @@ namespace Obmevel.PDF.Tests
 			g.Brush = Brushes.Red;
 			g.FillRectangle(150, 260, 60, 10);
 			g.RestoreState();
+			// a step of less than one colour unit a sample still moves on
+			g.Brush = new LinearGradientBrush(new RectangleF(100, 330, 200, 20), Color.Black, Color.FromArgb(24, 24, 24), LinearGradientMode.Horizontal);
+			g.FillRectangle(100, 330, 200, 20);
 
 			Template template = new Template(40, 20);
 			template.Graphics.FillRectangle(0, 0, 20, 20);
@@ -83,6 +86,7 @@ namespace Obmevel.PDF.Tests
 				Near(Color.White, bitmap.GetPixel(280, 280));
 				Near(Color.Black, bitmap.GetPixel(330, 270));
 				Near(Color.White, bitmap.GetPixel(350, 270));
+				Assert.InRange(bitmap.GetPixel(297, 340).R, 18, 24);
 			}
 		}
 

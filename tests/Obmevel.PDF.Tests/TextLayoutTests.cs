@@ -160,6 +160,31 @@ namespace Obmevel.PDF.Tests
 		}
 
 		[Fact]
+		public void CollectionsMadeWithNoRoomGrowWhenAdded()
+		{
+			// one entry first: with no room it throws, where an array would loop for ever
+			Layout.Text.Atoms.AtomCollection atoms = new Layout.Text.Atoms.AtomCollection(0);
+			atoms.Add((Layout.Text.Atoms.Atom)null);
+			atoms.Add(new Layout.Text.Atoms.Atom[2]);
+			Layout.Text.Blocks.BrickCollection bricks = new Layout.Text.Blocks.BrickCollection(0);
+			bricks.Add((Layout.Text.Blocks.Brick)null);
+			bricks.Add(new Layout.Text.Blocks.Brick[2]);
+			BlockCollection blocks = new BlockCollection(0);
+			blocks.Add((Block)null);
+			blocks.Add(new Block[2]);
+			ElementCollection elements = new ElementCollection(0);
+			elements.Add((Element)null);
+			elements.Add(new Element[2]);
+			Layout.List.ItemCollection items = new Layout.List.ItemCollection(0);
+			items.Add((Layout.List.Item)null);
+			items.Add(new Layout.List.Item[2]);
+			Layout.Shape.Commands.CommandCollection commands = new Layout.Shape.Commands.CommandCollection(0);
+			commands.Add((Layout.Shape.Commands.Command)null);
+			commands.Add(new Layout.Shape.Commands.Command[2]);
+			Assert.Equal(new int[] { 3, 3, 3, 3, 3, 3 }, new int[] { atoms.Size, bricks.Size, blocks.Size, elements.Size, items.Size, commands.Size });
+		}
+
+		[Fact]
 		public void FlowFillsAnAreaOnEachPage()
 		{
 			Document document = new Document();

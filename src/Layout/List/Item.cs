@@ -323,7 +323,7 @@ namespace Obmevel.PDF.Layout.List
 			// Определяемся на сколько увеличить капасити
 			if (_growCapacity == 0)
 			{
-				_capacity = _capacity + _capacity;
+				_capacity = _capacity + (_capacity > 0 ? _capacity : 1);
 			}
 			else
 			{

@@ -95,7 +95,7 @@ namespace Obmevel.PDF.Layout.Table
 		{
 			if (_growCapacity == 0)
 			{
-				_capacity = _capacity + _capacity;
+				_capacity = _capacity + (_capacity > 0 ? _capacity : 1);
 			}
 			else
 			{

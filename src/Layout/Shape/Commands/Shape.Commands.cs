@@ -124,7 +124,7 @@ namespace Obmevel.PDF.Layout.Shape.Commands
 			// Определяемся на сколько увеличить капасити
 			if (_growCapacity == 0)
 			{
-				_capacity = _capacity + _capacity;
+				_capacity = _capacity + (_capacity > 0 ? _capacity : 1);
 			}
 			else
 			{

@@ -96,7 +96,7 @@ namespace Obmevel.PDF.Layout.Text.Atoms
 		{
 			if (_growCapacity == 0)
 			{
-				_capacity = _capacity + _capacity;
+				_capacity = _capacity + (_capacity > 0 ? _capacity : 1);
 			}
 			else
 			{

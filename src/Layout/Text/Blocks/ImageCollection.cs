@@ -59,7 +59,7 @@ namespace Obmevel.PDF.Layout.Text.Blocks
         {
             if (_growCapacity == 0)
             {
-                _capacity += _capacity;
+                _capacity += _capacity > 0 ? _capacity : 1;
             }
             else
             {
