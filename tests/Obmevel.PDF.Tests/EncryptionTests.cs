@@ -4,14 +4,29 @@ namespace Obmevel.PDF.Tests
 {
 	public class EncryptionTests
 	{
-		[Fact]
-		public void OpensWithUserPasswordAndShowsPermissions()
+		private static Document HiddenWords()
 		{
 			Document document = new Document();
-			document.Options = DocumentOption.Compress;
 			Page page = document.Pages.AddPage();
 			page.Graphics.Font = new System.Drawing.Font("DejaVu Sans", 14);
 			page.Graphics.DrawString(72, 72, "Hidden words");
+			return document;
+		}
+
+		// the user password opens the file, and no password does not
+		private static void OpensWithUserPasswordOnly(string path)
+		{
+			Assert.Contains("Hidden words", Tool.Run("pdftotext", "-upw user " + path + " -"));
+			int exitCode;
+			Assert.Contains("Incorrect password", Tool.Run("pdftotext", path + " -", out exitCode));
+			Assert.NotEqual(0, exitCode);
+		}
+
+		[Fact]
+		public void OpensWithUserPasswordAndShowsPermissions()
+		{
+			Document document = HiddenWords();
+			document.Options = DocumentOption.Compress;
 			document.Info.Title = "Secret title";
 			Metadata metadata = new Metadata();
 			metadata.Content.Write("<x:xmpmeta xmlns:x=\"adobe:ns:meta/\"></x:xmpmeta>");
@@ -24,10 +39,8 @@ namespace Obmevel.PDF.Tests
 			string path = Tool.TempPath("encrypted.pdf");
 			document.Save(path);
 
-			Assert.Contains("Hidden words", Tool.Run("pdftotext", "-upw user " + path + " -"));
+			OpensWithUserPasswordOnly(path);
 			int exitCode;
-			Assert.Contains("Incorrect password", Tool.Run("pdftotext", path + " -", out exitCode));
-			Assert.NotEqual(0, exitCode);
 			Assert.Contains("Title:           Secret title", Tool.Run("pdfinfo", "-upw user " + path));
 			Assert.Contains("<x:xmpmeta xmlns:x=\"adobe:ns:meta/\"></x:xmpmeta>", Tool.Run("pdfinfo", "-meta -upw user " + path));
 
@@ -49,21 +62,15 @@ namespace Obmevel.PDF.Tests
 		[Fact]
 		public void UserPasswordAloneKeepsTheFileClosed()
 		{
-			Document document = new Document();
-			Page page = document.Pages.AddPage();
-			page.Graphics.Font = new System.Drawing.Font("DejaVu Sans", 14);
-			page.Graphics.DrawString(72, 72, "Hidden words");
+			Document document = HiddenWords();
 			Encrypt encrypt = new Encrypt();
 			encrypt.User = "user";
 			document.Encrypt = encrypt;
 			string path = Tool.TempPath("encrypted-user.pdf");
 			document.Save(path);
 
-			Assert.Contains("Hidden words", Tool.Run("pdftotext", "-upw user " + path + " -"));
 			// no empty owner password opens it
-			int exitCode;
-			Assert.Contains("Incorrect password", Tool.Run("pdftotext", path + " -", out exitCode));
-			Assert.NotEqual(0, exitCode);
+			OpensWithUserPasswordOnly(path);
 		}
 	}
 }
