@@ -168,10 +168,10 @@ namespace Obmevel.PDF
                     // only register
                     _images.Add(img);
                     // register related mask if any
-                    Obmevel.PDF.Image tmp = img.Mask;
-                    if (tmp != null)
+                    Obmevel.PDF.Image mask = img.Mask;
+                    if (mask != null)
                     {
-                        _images.Add(tmp);
+                        _images.Add(mask);
                     }
                 }
             }

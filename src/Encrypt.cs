@@ -72,37 +72,37 @@ namespace Obmevel.PDF
 			if(encryptor!=null)
 			{
 				int length=(_user!=null)?_user.Length:0;
-				byte[] uktream=new byte[32];
+				byte[] userPadded=new byte[32];
 				if(length>0)
 				{
-					Array.Copy(System.Text.Encoding.ASCII.GetBytes(_user),0,uktream,0,Math.Min(length,32));
+					Array.Copy(System.Text.Encoding.ASCII.GetBytes(_user),0,userPadded,0,Math.Min(length,32));
 					if(length<32)
 					{
-						Array.Copy(_padding,0,uktream,length,32-length);
+						Array.Copy(_padding,0,userPadded,length,32-length);
 					}
 				}
 				else
 				{
-					Array.Copy(_padding,0,uktream,0,32);
+					Array.Copy(_padding,0,userPadded,0,32);
 				}
 				length=(_owner!=null)?_owner.Length:0;
-				byte[] oktream=new byte[32];
+				byte[] ownerPadded=new byte[32];
 				if(length>0)
 				{
-					Array.Copy(System.Text.Encoding.ASCII.GetBytes(_owner),0,oktream,0,Math.Min(length,32));
+					Array.Copy(System.Text.Encoding.ASCII.GetBytes(_owner),0,ownerPadded,0,Math.Min(length,32));
 					if(length<32)
 					{
-						Array.Copy(_padding,0,oktream,length,32-length);
+						Array.Copy(_padding,0,ownerPadded,length,32-length);
 					}
 				}
 				else
 				{
-					Array.Copy(uktream,0,oktream,0,32);
+					Array.Copy(userPadded,0,ownerPadded,0,32);
 				}
 				MD5 md5=encryptor.MD5;
 				RC4Encryptor rc4Encryptor=encryptor.RC4Encryptor;
-				byte[] key=md5.ComputeHash(oktream);
-				encryptor.OwnerKey=rc4Encryptor.Encrypt(uktream,key,Encryptor.MasterKeyLength);
+				byte[] key=md5.ComputeHash(ownerPadded);
+				encryptor.OwnerKey=rc4Encryptor.Encrypt(userPadded,key,Encryptor.MasterKeyLength);
 				uint permissions=0xffffffc0;
 				if((_permissions&DocumentPermission.Print)==DocumentPermission.Print)
 				{
@@ -121,7 +121,7 @@ namespace Obmevel.PDF
 					permissions|=0x00000020;
 				}
 				OutputStream stream=new OutputStream();
-				stream.Write(uktream);
+				stream.Write(userPadded);
 				stream.Write(encryptor.OwnerKey);
 				stream.Write((byte)permissions);
 				stream.Write((byte)(permissions>>8));

@@ -40,15 +40,15 @@ namespace Obmevel.PDF
 
         protected override void WriteBody(IOutputStream stream)
         {
-            Dictionary namedAction = new Dictionary();
-            namedAction.WrapBound = 1;
+            Dictionary dictionary = new Dictionary();
+            dictionary.WrapBound = 1;
 
-            Dictionary.EntryCollection namedActionEntries = namedAction.Content;
-            namedActionEntries.Add(new Name("Type"), new Name("Action"));
-            namedActionEntries.Add(new Name("S"), new Name("GoTo"));
-            namedActionEntries.Add(new Name("D"), _destination);
+            Dictionary.EntryCollection entries = dictionary.Content;
+            entries.Add(new Name("Type"), new Name("Action"));
+            entries.Add(new Name("S"), new Name("GoTo"));
+            entries.Add(new Name("D"), _destination);
 
-            namedAction.Write(stream);
+            dictionary.Write(stream);
         }
     }
 }

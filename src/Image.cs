@@ -194,7 +194,7 @@ namespace Obmevel.PDF
             }
 
             var comps = dict.Content;
-            StreamFilter streamFilter = 0;
+            StreamFilter streamFilter = StreamFilter.NoFilter;
             var needFilter = true;
             if (_compressor is JPEGImageCompressor)
             {
@@ -233,7 +233,7 @@ namespace Obmevel.PDF
             {
                 comps.Add(new Name("ImageMask"), new Boolean(true));
             }
-            if (streamFilter != 0)
+            if (streamFilter != StreamFilter.NoFilter)
             {
                 Array filters = new Array();
                 filters.Shrink = true;
@@ -359,12 +359,12 @@ namespace Obmevel.PDF
             {
                 _content.Write((byte)0x0D);
                 Obmevel.Utils.Encryption.RC4Encryptor rc4 = encryptor.RC4Encryptor;
-                byte[] key = rc4.Encrypt(_content.Buffer, _content.Size, encryptor.Key, Encryptor.KeyLength);
-                stream.WriteUnchecked(key);
+                byte[] encrypted = rc4.Encrypt(_content.Buffer, _content.Size, encryptor.Key, Encryptor.KeyLength);
+                stream.WriteUnchecked(encrypted);
             }
             else
             {
-                stream.WriteUnchecked((IOutputStream)_content);
+                stream.WriteUnchecked(_content);
                 stream.Write((byte)0x0D);
             }
             stream.Write("endstream");

@@ -145,7 +145,7 @@ namespace Obmevel.PDF
                     _content.Write(c.B);
                 }
             }
-            StreamFilter streamFilter = 0;
+            StreamFilter streamFilter = StreamFilter.NoFilter;
             if ((_document.Options & DocumentOption.Compress) == DocumentOption.Compress && _content.Size >= 50)
             {
                 _content = _document.FlateEncoder.Encode(_content);
@@ -158,7 +158,7 @@ namespace Obmevel.PDF
                 streamFilter |= StreamFilter.ASCII85Decode;
             }
             comps.Add(new Name("Length"), new Long(_content.Size + 1));
-            if (streamFilter != 0)
+            if (streamFilter != StreamFilter.NoFilter)
             {
                 Array filters = new Array();
                 filters.Shrink = true;
@@ -182,12 +182,12 @@ namespace Obmevel.PDF
             {
                 _content.Write((byte)0x0D);
                 Obmevel.Utils.Encryption.RC4Encryptor rc4 = encryptor.RC4Encryptor;
-                byte[] key = rc4.Encrypt(_content.Buffer, _content.Size, encryptor.Key, Encryptor.KeyLength);
-                stream.WriteUnchecked(key);
+                byte[] encrypted = rc4.Encrypt(_content.Buffer, _content.Size, encryptor.Key, Encryptor.KeyLength);
+                stream.WriteUnchecked(encrypted);
             }
             else
             {
-                stream.WriteUnchecked((IOutputStream)_content);
+                stream.WriteUnchecked(_content);
                 stream.Write((byte)0x0D);
             }
             stream.Write("endstream");

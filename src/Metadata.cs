@@ -24,7 +24,7 @@ namespace Obmevel.PDF
 			Dictionary.EntryCollection dictContent = dict.Content;
 			dictContent.Add(new Name("Type"), new Name("Metadata"));
 			dictContent.Add(new Name("Subtype"), new Name("XML"));
-			dictContent.Add(new Name("Length"), new Long((long)(_content.Size + 1)));
+			dictContent.Add(new Name("Length"), new Long(_content.Size + 1));
 			dict.Write(stream);
 			stream.Write((byte)10);
 			stream.Write("stream");

@@ -176,13 +176,13 @@ namespace Obmevel.PDF
 				// correct ASCII85 data
 				this._content.Write((byte) 13);
 
-				Obmevel.Utils.Encryption.RC4Encryptor enner = encryptor.RC4Encryptor;
-				byte[] encrypted = enner.Encrypt(this._content.Buffer, this._content.Size, encryptor.Key, Encryptor.KeyLength);
+				Obmevel.Utils.Encryption.RC4Encryptor rc4 = encryptor.RC4Encryptor;
+				byte[] encrypted = rc4.Encrypt(this._content.Buffer, this._content.Size, encryptor.Key, Encryptor.KeyLength);
 				stream.WriteUnchecked(encrypted);
 			}
 			else
 			{
-				stream.WriteUnchecked(this._content as IOutputStream);
+				stream.WriteUnchecked(this._content);
 				stream.Write((byte) 13);
 			}
 

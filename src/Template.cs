@@ -366,13 +366,13 @@ namespace Obmevel.PDF
 				// correct ASCII85 data
 				this._stream.Content.Write((byte) 13);
 
-				Obmevel.Utils.Encryption.RC4Encryptor enner = encryptor.RC4Encryptor;
-				byte[] encrypted = enner.Encrypt(this._stream.Content.Buffer, this._stream.Content.Size, encryptor.Key, Encryptor.KeyLength);
+				Obmevel.Utils.Encryption.RC4Encryptor rc4 = encryptor.RC4Encryptor;
+				byte[] encrypted = rc4.Encrypt(this._stream.Content.Buffer, this._stream.Content.Size, encryptor.Key, Encryptor.KeyLength);
 				stream.WriteUnchecked(encrypted);
 			}
 			else
 			{
-				stream.WriteUnchecked(this._stream.Content as IOutputStream);
+				stream.WriteUnchecked(this._stream.Content);
 				stream.Write((byte) 13);
 			}
 

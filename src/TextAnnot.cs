@@ -128,9 +128,9 @@ namespace Obmevel.PDF
 
 			Obmevel.PDF.Atoms.Array color = new Obmevel.PDF.Atoms.Array();
 
-			float r = (float) this._color.R / (float) 255.0;
-			float g = (float) this._color.G / (float) 255.0;
-			float b	= (float) this._color.B / (float) 255.0;
+			float r = this._color.R / 255.0f;
+			float g = this._color.G / 255.0f;
+			float b	= this._color.B / 255.0f;
 
 			color.Content.Add(new Obmevel.PDF.Atoms.Real(r));
 			color.Content.Add(new Obmevel.PDF.Atoms.Real(g));
