@@ -160,16 +160,16 @@ namespace Obmevel.PDF
         public void Add(Image[] buffer, int offset, int size)
         {
             int src = offset;
-            int dst = buffer.Length;
-            if (dst > offset + size)
+            int end = buffer.Length;
+            if (end > offset + size)
             {
-                dst = offset + size;
+                end = offset + size;
             }
-            while (_size + dst - src > _capacity)
+            while (_size + end - src > _capacity)
             {
                 Grow();
             }
-            for (; src < dst; ++src)
+            for (; src < end; ++src)
             {
                 _buffer[_size] = buffer[src];
                 ++_size;
@@ -232,17 +232,17 @@ namespace Obmevel.PDF
                 return;
             }
             int src = offset;
-            int dst = buffer.Length;
-            if (dst > offset + size)
+            int end = buffer.Length;
+            if (end > offset + size)
             {
-                dst = offset + size;
+                end = offset + size;
             }
-            while (_size + dst - src > _capacity)
+            while (_size + end - src > _capacity)
             {
                 Grow();
             }
-            ShiftRight(index, dst - src);
-            for (; src < dst; ++src)
+            ShiftRight(index, end - src);
+            for (; src < end; ++src)
             {
                 _buffer[index] = buffer[src];
                 ++index;

@@ -246,24 +246,23 @@ namespace Obmevel.PDF
 		/// <param name="shift">The shift size.</param>
 		private void ShiftLeft(int index, int shift)
 		{
-			int si = index - shift; // source index
-			int di = index; // destination index
-			int rx = si;
-			int rs = 0; // real size of collection after shift
+			int dst = index - shift;
+			int src = index;
+			int count = 0;
 
-			for (int i = rx; i < this._size; i++)
+			for (int i = dst; i < this._size; i++)
 			{
-				if (si >= 0 && si < this._size && di >= 0 && di < this._size)
+				if (dst >= 0 && dst < this._size && src >= 0 && src < this._size)
 				{
-					this._buffer[si] = this._buffer[di];
-					rs++;
+					this._buffer[dst] = this._buffer[src];
+					count++;
 				}
 
-				si++;
-				di++;
+				dst++;
+				src++;
 			}
 
-			this._size = index - shift + rs;
+			this._size = index - shift + count;
 
 			if (this._size < 0) this._size = 0;
 		}
@@ -311,16 +310,16 @@ namespace Obmevel.PDF
 		/// <param name="size">Number of &lt;CODE>Obmevel.PDF.Pattern&lt;/CODE> objects to add.</param>
 		public void Add(Pattern[] buffer, int offset, int size)
 		{
-			int v_offset = offset;
+			int src = offset;
 
-			int v_size = buffer.Length;
-			if (v_size > (offset + size)) v_size = offset + size;
+			int end = buffer.Length;
+			if (end > (offset + size)) end = offset + size;
 
-			while (this._size + v_size - v_offset > this._capacity) this.Grow();
+			while (this._size + end - src > this._capacity) this.Grow();
 
-			for (; v_offset < v_size; v_offset++)
+			for (; src < end; src++)
 			{
-				this._buffer[this._size] = buffer[v_offset];
+				this._buffer[this._size] = buffer[src];
 				this._size++;
 			}
 		}
@@ -379,17 +378,17 @@ namespace Obmevel.PDF
 				return;
 			}
 
-			int v_offset = offset;
+			int src = offset;
 
-			int v_size = buffer.Length;
-			if (v_size > (offset + size)) v_size = offset + size;
+			int end = buffer.Length;
+			if (end > (offset + size)) end = offset + size;
 
-			while (this._size + v_size - v_offset > this._capacity) this.Grow();
-			this.ShiftRight(index, v_size - v_offset);
+			while (this._size + end - src > this._capacity) this.Grow();
+			this.ShiftRight(index, end - src);
 
-			for (; v_offset < v_size; v_offset++)
+			for (; src < end; src++)
 			{
-				this._buffer[index] = buffer[v_offset];
+				this._buffer[index] = buffer[src];
 				index++;
 			}
 		}

@@ -88,19 +88,19 @@ namespace Obmevel.PDF.Layout.Text.Blocks
 
         private void ShiftLeft(int index, int shift)
         {
-            int src = index - shift;
-            int dst = index;
+            int dst = index - shift;
+            int src = index;
             int iter;
             int realShift = 0;
-            for (iter = src; iter < _size; iter++)
+            for (iter = dst; iter < _size; iter++)
             {
-                if (src >= 0 && src < _size && dst >= 0 && dst < _size)
+                if (dst >= 0 && dst < _size && src >= 0 && src < _size)
                 {
-                    _buffer[src] = _buffer[dst];
+                    _buffer[dst] = _buffer[src];
                     realShift++;
                 }
-                src++;
                 dst++;
+                src++;
             }
             _size = index - shift + realShift;
             if (_size < 0)
@@ -134,22 +134,22 @@ namespace Obmevel.PDF.Layout.Text.Blocks
 
         public void Add(Image[] buffer, int offset, int size)
         {
-            int sss = offset;
-            int iSize = buffer.Length;
-            if (iSize > offset + size)
+            int src = offset;
+            int end = buffer.Length;
+            if (end > offset + size)
             {
-                iSize = offset + size;
+                end = offset + size;
             }
-            while (_size + iSize - sss > _capacity)
+            while (_size + end - src > _capacity)
             {
                 Grow();
             }
 
-            while (sss < iSize)
+            while (src < end)
             {
-                _buffer[_size] = buffer[sss];
+                _buffer[_size] = buffer[src];
                 _size++;
-                sss++;
+                src++;
             }
         }
 
@@ -188,24 +188,24 @@ namespace Obmevel.PDF.Layout.Text.Blocks
                 return;
             }
 
-            int sss = offset;
-            int iSize = buffer.Length;
-            if (iSize > offset + size)
+            int src = offset;
+            int end = buffer.Length;
+            if (end > offset + size)
             {
-                iSize = offset + size;
+                end = offset + size;
             }
-            while (_size + iSize - sss > _capacity)
+            while (_size + end - src > _capacity)
             {
                 Grow();
             }
 
-            ShiftRight(index, iSize - sss);
+            ShiftRight(index, end - src);
 
-            while (sss < iSize)
+            while (src < end)
             {
-                _buffer[index] = buffer[sss];
+                _buffer[index] = buffer[src];
                 index++;
-                sss++;
+                src++;
             }
         }
 
