@@ -70,10 +70,9 @@ namespace Obmevel.PDF.Layout.List
                 // Рисование буллтов первой строки
                 if (i == 0)
                 {
-                    float x2 = x;
                     float y2 = y + block.Top;
                     int index = _index + _list.StartNumber;
-                    DrawBullet(graphics, _list.Bullets, x2, y2, index);
+                    DrawBullet(graphics, _list.Bullets, x, y2, index);
                 }
                 block.Draw(graphics);
             }
@@ -139,7 +138,7 @@ namespace Obmevel.PDF.Layout.List
 
             Utils.LocalFont localFont = style.LocalFont;
             Font font = style.Font;
-            FontStyle fontStyle = 0;
+            FontStyle fontStyle = FontStyle.Regular;
 
             if (localFont != null)
             {
@@ -331,12 +330,12 @@ namespace Obmevel.PDF.Layout.List
 			}
 
 			// Создаём новый буфер и копируем в него данные
-			Item[] _newBuffer = new Item[_capacity];
+			Item[] newBuffer = new Item[_capacity];
 			for (int i = 0; i < _size; i++)
 			{
-				_newBuffer[i] = _buffer[i];
+				newBuffer[i] = _buffer[i];
 			}
-			_buffer = _newBuffer;
+			_buffer = newBuffer;
 		}
 
 		#endregion

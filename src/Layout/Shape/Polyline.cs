@@ -58,56 +58,56 @@ namespace Obmevel.PDF.Layout.Shape
 		{
 			get
 			{
-				bool __first = true;
-				float __x1 = 0;
-				float __y1 = 0;
-				float __x2 = 0;
-				float __y2 = 0;
+				bool first = true;
+				float minX = 0;
+				float minY = 0;
+				float maxX = 0;
+				float maxY = 0;
 
 				int i, j;
-				PointF __point;
-				float __x;
-				float __y;
+				PointF point;
+				float x;
+				float y;
 
 				for (i = 0, j = _points.Count; i < j; i++)
 				{
-					__point = (PointF)_points[i];
-					__x = __point.X;
-					__y = __point.Y;
+					point = (PointF)_points[i];
+					x = point.X;
+					y = point.Y;
 
-					if (__first)
+					if (first)
 					{
-						__x1 = __x;
-						__y1 = __y;
-						__x2 = __x1;
-						__y2 = __y1;
+						minX = x;
+						minY = y;
+						maxX = minX;
+						maxY = minY;
 
-						__first = false;
+						first = false;
 					}
 					else
 					{
-						if (__x1 > __x)
+						if (minX > x)
 						{
-							__x1 = __x;
+							minX = x;
 						}
-						if (__y1 > __y)
+						if (minY > y)
 						{
-							__y1 = __y;
+							minY = y;
 						}
-						if (__x2 < __x)
+						if (maxX < x)
 						{
-							__x2 = __x;
+							maxX = x;
 						}
-						if (__y2 < __y)
+						if (maxY < y)
 						{
-							__y2 = __y;
+							maxY = y;
 						}
 					}
 				}
 
-				float __width = __x2 - __x1;
-				float __height = __y2 - __y1;
-				return new Location(__x1, __y1, __width, __height, _rotationAngle, _rotationBase);
+				float width = maxX - minX;
+				float height = maxY - minY;
+				return new Location(minX, minY, width, height, _rotationAngle, _rotationBase);
 			}
 		}
 		#endregion

@@ -146,7 +146,7 @@ namespace Obmevel.PDF.Layout.Table
 
 			float widthTotal = _width - _borders.Left.Width / 2 - _borders.Right.Width / 2 - _paddings.Left - _paddings.Right;
 
-			float cellHeight2 = 0;
+			float cellHeight = 0;
 			for (int i = 0, j = _rows.Size; i < j; i++)
 			{
 				Row row = _rows[i];
@@ -200,10 +200,10 @@ namespace Obmevel.PDF.Layout.Table
 					}
 					cell.Measure(graphics);
 
-					cellHeight2 = cell.Height + cell.Spacings.Top + cell.Spacings.Bottom;
-					if (computedHeight < cellHeight2)
+					cellHeight = cell.Height + cell.Spacings.Top + cell.Spacings.Bottom;
+					if (computedHeight < cellHeight)
 					{
-						computedHeight = cellHeight2;
+						computedHeight = cellHeight;
 					}
 
 					elementX += cell.Width + cell.Spacings.Right;

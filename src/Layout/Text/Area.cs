@@ -125,8 +125,6 @@ namespace Obmevel.PDF.Layout.Text
 
         public void Draw(Graphics graphics)
         {
-            var state = graphics.State;
-
             graphics.SaveClip(_left, _top, _width, _height);
 
             Block.DrawBackground(graphics, _left, _top, _width, _height, _backColor);

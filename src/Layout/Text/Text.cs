@@ -211,8 +211,6 @@ namespace Obmevel.PDF.Layout.Text
 
     public override void Draw(Graphics graphics)
     {
-      GraphicsState state = graphics.State;
-
       // draw block rect
       PointF tl = ClientToView(0, 0);
       float x = tl.X;

@@ -58,7 +58,7 @@ namespace Obmevel.PDF.Layout.Text
         // update font
         LocalFont localFont = style.LocalFont;
         Font font           = style.Font;
-        FontStyle fstyle    = 0;
+        FontStyle fstyle    = FontStyle.Regular;
 
         if (style.FontVariant == FontVariant.None)
         {
@@ -187,14 +187,14 @@ namespace Obmevel.PDF.Layout.Text
         {
           case AtomType.Char:
             {
-              CharAtom canom = (CharAtom)atom;
+              CharAtom charAtom = (CharAtom)atom;
               bool ncBrick = false;
 
               // update active style if any
-              if (cstyle != canom.Style)
+              if (cstyle != charAtom.Style)
               {
                 ncBrick = true;
-                cstyle = canom.Style;
+                cstyle = charAtom.Style;
                 if (cstyle == null) cstyle = Text.DefaultStyle;
 
                 LocalFont localFont = cstyle.LocalFont;
@@ -234,10 +234,10 @@ namespace Obmevel.PDF.Layout.Text
 
               // text measurement
 
-              float width = graphics.CharWidth(canom.Char);
+              float width = graphics.CharWidth(charAtom.Char);
               Separator cseparator = null;
 
-              switch (canom.Char)
+              switch (charAtom.Char)
               {
                 case ' ':   // whitespace
                   {
@@ -259,7 +259,7 @@ namespace Obmevel.PDF.Layout.Text
 
               if (cseparator != null)
               {
-                chyperlink = canom.Hyperlink;
+                chyperlink = charAtom.Hyperlink;
                 cseparator.Width = width;
                 cseparator.Height = cheight;
                 cseparator.Ascent = cascent;
@@ -306,9 +306,9 @@ namespace Obmevel.PDF.Layout.Text
               // 1) no word basket existed
               // 2) char style changed
               // 3) hyperlink changed
-              if (cword == null || ncBrick || chyperlink != canom.Hyperlink)
+              if (cword == null || ncBrick || chyperlink != charAtom.Hyperlink)
               {
-                chyperlink = canom.Hyperlink;
+                chyperlink = charAtom.Hyperlink;
                 if (cword == null)
                 {
                   cword = new Word();
@@ -335,7 +335,7 @@ namespace Obmevel.PDF.Layout.Text
               cbrick.Width += width;
 
               // append char to internal text
-              cbrick.Text.Add(canom.Char);
+              cbrick.Text.Add(charAtom.Char);
             } break;
           case AtomType.Image:
             {

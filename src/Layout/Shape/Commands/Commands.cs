@@ -132,12 +132,12 @@ namespace Obmevel.PDF.Layout.Shape.Commands
 			}
 
 			// Создаём новый буфер и копируем в него данные
-			Command[] _newBuffer = new Command[_capacity];
+			Command[] newBuffer = new Command[_capacity];
 			for (int i = 0; i < _size; i++)
 			{
-				_newBuffer[i] = _buffer[i];
+				newBuffer[i] = _buffer[i];
 			}
-			_buffer = _newBuffer;
+			_buffer = newBuffer;
 		}
 
 		#endregion
