@@ -16,7 +16,7 @@ namespace Obmevel.PDF
 		{
 			_owner = null;
 			_user = null;
-			_permissions = 0;
+			_permissions = DocumentPermission.None;
 		}
 		/// <summary>The owner password.</summary>
 		/// <remarks>The owner password enables any PDF viewer to open the document, having the permission to

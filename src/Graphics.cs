@@ -25,7 +25,7 @@ namespace Obmevel.PDF
 			return _arena.Height - y;
 		}
 
-		// vector drawing: issue 3
+		// vector drawing
 		private PaintMode _paintMode;
 
 		/// <summary>Sets the stroke colour, width, dash, cap and join.</summary>
@@ -370,7 +370,7 @@ namespace Obmevel.PDF
 			content.Write(!fill ? "S\n" : _arena.State.StrokeAlpha == 0 ? "f\n" : "B\n");
 		}
 
-		// text: issue 4
+		// text
 		// the current text position (top-left space), where the last text ended; hyperlinks read it too
 		private float _textX;
 		private float _textY;
@@ -602,7 +602,7 @@ namespace Obmevel.PDF
 			}
 		}
 
-		// images: issue 5
+		// images
 		public void DrawImage(System.Drawing.Image image, float x, float y, float width, float height)
 		{
 			DrawImage(image, new FlateRGBImageCompressor(), x, y, width, height);
@@ -625,7 +625,7 @@ namespace Obmevel.PDF
 			content.Write(" Do Q\n");
 		}
 
-		// hyperlinks: issue 6
+		// hyperlinks
 		// While _href is set, text drawing (DrawSolidString) adds its run through HyperlinkArea.
 		private string _href;
 		private URIAction _link;

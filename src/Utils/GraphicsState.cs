@@ -42,7 +42,7 @@ namespace Obmevel.PDF.Utils
 			return (GraphicsState)MemberwiseClone();
 		}
 
-		// text (issue 4): the current font and size, the char spacing set with Tc,
+		// text: the current font and size, the char spacing set with Tc,
 		// and the font resource and size last set with Tf
 		private Obmevel.PDF.Font _font;
 		private float _fontSize;

@@ -183,7 +183,7 @@ namespace Obmevel.PDF.Utils
 		/// <summary>Writes a real number in PDF syntax: no exponent, at most 4 decimals.</summary>
 		public void Write(float value)
 		{
-			string text = ((decimal)Math.Round((double)value, 4)).ToString("0.####", CultureInfo.InvariantCulture);
+			string text = ((decimal)Math.Round(value, 4)).ToString("0.####", CultureInfo.InvariantCulture);
 			PutAscii(text == "-0" ? "0" : text);
 		}
 
