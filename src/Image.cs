@@ -271,7 +271,7 @@ namespace Obmevel.PDF
                 decodeParms.Content.Add(new Name("Rows"), new Integer(_height));
                 decodeParms.Content.Add(new Name("EndOfLine"), new Boolean(false));
                 decodeParms.Content.Add(new Name("EncodedByteAlign"), new Boolean(false));
-                decodeParms.Content.Add(new Name("Blackls1"), new Boolean(true));
+                decodeParms.Content.Add(new Name("BlackIs1"), new Boolean(false));
                 comps.Add(new Name("DecodeParms"), decodeParms);
             }
             else if (_compressor is FlateRGBImageCompressor)
